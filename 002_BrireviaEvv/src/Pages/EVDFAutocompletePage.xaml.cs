@@ -1,0 +1,56 @@
+using System;
+using Brirevia.Essentials.CareFabric.Cdm.Entities;
+using Brirevia.Evv.Pages;
+using Brirevia.Essentials.Xam;
+using Plugin.Fingerprint;
+using SimpleInjector;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using static Syncfusion.SfDataGrid.XForms.SfDataGrid;
+using FormsControls.Base;
+
+namespace Brirevia.Evv.Pages
+{
+    public partial class VisitClockOutPage : AnimationPage
+    {
+        /// <summary>
+        /// Can be invoked from a non-UI thread, so view changes are marshalled onto the main
+        /// thread.
+        /// </summary>
+        private void OnDisplayClockOutVisual(object arg1)
+        {
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                PastEndDateNotificationGrid.IsVisible = true;
+                // Two grow/shrink cycles of 300 ms each, then a 500 ms settle back to normal size,
+                // about 1.7 seconds in all.
+                await PastEndDateNotificationGrid.ScaleTo(1.1, 300);
+                await PastEndDateNotificationGrid.ScaleTo(0.9, 300);
+                await PastEndDateNotificationGrid.ScaleTo(1.1, 300);
+                await PastEndDateNotificationGrid.ScaleTo(0.9, 300);
+                await PastEndDateNotificationGrid.ScaleTo(1, 500);
+                
+            });
+        }
+
+        /// <summary>
+        /// Event handlers must be async void, so awaited failures here propagate to the caller.
+        /// </summary>
+        private async void SignatureCaptureTapped(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new SignatureCapturePage(evvVisit)
+            {
+                PageAnimation = new SlidePageAnimation()
+                {
+                    Duration = AnimationDuration.Slow,
+                    Subtype = AnimationSubtype.FromRight,
+                    Type = AnimationType.Translation
+                }
+            }, true);
+
+            // Runs once the push call has returned.
+            await SaveVisit();
+
+        }
+    }
+}

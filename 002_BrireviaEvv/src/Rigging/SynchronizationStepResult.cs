@@ -1,0 +1,34 @@
+using System;
+
+namespace Brirevia.Evv.Rigging
+{
+	/// <summary>
+	/// The result of a synchronization step.
+	/// </summary>
+	public class SynchronizationStepResult
+	{
+		public SynchronizationStepResult()
+		{
+		}
+
+		/// <summary>
+		/// All four values are required; the empty constructor exists for deserialization.
+		/// </summary>
+		public SynchronizationStepResult(string name, TimeSpan processTimeSpan, bool wasSuccessful, string errorMessage)
+		{
+			Name = name;
+			ProcessTimeSpan = processTimeSpan;
+			ErrorMessage = errorMessage;
+			WasSuccessful = wasSuccessful;
+		}
+
+		public string ErrorMessage { get; set; }
+		public string Name { get; set; }
+		public TimeSpan ProcessTimeSpan { get; set; }
+
+		/// <summary>
+		/// Determines if this step was successful...
+		/// </summary>
+		public bool WasSuccessful { get; set; }
+	}
+}
