@@ -14,5 +14,20 @@ namespace Brirevia.Essentials.Enumerations
         /// Denotes that a live mode.
         /// </summary>
         Live,
+
+        /// <summary>
+        /// The same as <see cref="Live"/>: connected to the online services.
+        /// </summary>
+        Online = Live,
+
+        /// <summary>
+        /// The same as <see cref="Live"/>: connected to the remote services.
+        /// </summary>
+        Remote = Live,
+
+        /// <summary>
+        /// The same as <see cref="Live"/>: connected to the production services.
+        /// </summary>
+        Production = Live,
     }
 }

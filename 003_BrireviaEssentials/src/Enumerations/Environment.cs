@@ -38,6 +38,31 @@ namespace Brirevia.Essentials.Enumerations
         /// <summary>
         /// Used to denote that the application is running in a stage environment.
         /// </summary>
-        STAGE
+        STAGE,
+
+        /// <summary>
+        /// The same as <see cref="DEMO"/>.
+        /// </summary>
+        Demo = DEMO,
+
+        /// <summary>
+        /// The same as <see cref="DEV"/>.
+        /// </summary>
+        Development = DEV,
+
+        /// <summary>
+        /// The same as <see cref="PROD"/>.
+        /// </summary>
+        Production = PROD,
+
+        /// <summary>
+        /// The same as <see cref="PROD"/>.
+        /// </summary>
+        PRD = PROD,
+
+        /// <summary>
+        /// The same as <see cref="QA"/>: the test environment.
+        /// </summary>
+        Test = QA,
     }
 }

@@ -69,5 +69,70 @@ namespace Brirevia.Essentials.Enumerations
         /// Denotes that something needs the operator's attention, but not as critical as an exception.
         /// </summary>
         Warning,
+
+        /// <summary>
+        /// Denotes that a request failed.
+        /// </summary>
+        Failed,
+
+        /// <summary>
+        /// Denotes that the user cancelled the operation.
+        /// </summary>
+        Canceled,
+
+        /// <summary>
+        /// Denotes that a message was queued by the receiving service for later processing.
+        /// </summary>
+        MessageQueued,
+
+        /// <summary>
+        /// Denotes that a message was rejected by the receiving service.
+        /// </summary>
+        MessageRejected,
+
+        /// <summary>
+        /// The same as <see cref="Success"/>.
+        /// </summary>
+        Successful = Success,
+
+        /// <summary>
+        /// The same as <see cref="Success"/>.
+        /// </summary>
+        Ok = Success,
+
+        /// <summary>
+        /// The same as <see cref="Success"/>.
+        /// </summary>
+        AcknowledgedOrOkay = Success,
+
+        /// <summary>
+        /// The same as <see cref="Success"/>.
+        /// </summary>
+        Completed = Success,
+
+        /// <summary>
+        /// The same as <see cref="Failed"/>.
+        /// </summary>
+        Unsuccessful = Failed,
+
+        /// <summary>
+        /// The same as <see cref="Failed"/>.
+        /// </summary>
+        Failure = Failed,
+
+        /// <summary>
+        /// The same as <see cref="Failed"/>.
+        /// </summary>
+        GeneralError = Failed,
+
+        /// <summary>
+        /// The same as <see cref="Canceled"/>.
+        /// </summary>
+        Cancelled = Canceled,
+
+        /// <summary>
+        /// The same as <see cref="Canceled"/>.
+        /// </summary>
+        OperationCanceled = Canceled,
     }
 }
