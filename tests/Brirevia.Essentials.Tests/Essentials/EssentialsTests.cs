@@ -2,7 +2,7 @@ using System.Text;
 using Brirevia.Essentials.Enumerations;
 using Brirevia.Essentials.Rigging;
 
-namespace Brirevia.Tests.Essentials;
+namespace Brirevia.Essentials.Tests.Essentials;
 
 public class SampleRecord
 {
@@ -104,11 +104,11 @@ public class ThirdPartyLicenseManagerTests
     [Fact]
     public void ListsLicencesUnderThePrefixAndReadsOne()
     {
-        var manager = new ThirdPartyLicenseManager(typeof(ThirdPartyLicenseManagerTests).Assembly, "Brirevia.Tests.Data.Licenses");
+        var manager = new ThirdPartyLicenseManager(typeof(ThirdPartyLicenseManagerTests).Assembly, "Brirevia.Essentials.Tests.Data.Licenses");
 
-        Assert.Equal(new[] { "Brirevia.Tests.Data.Licenses.Alpha.txt", "Brirevia.Tests.Data.Licenses.Beta.Lib.txt" }, manager.LicenseResourceNames);
+        Assert.Equal(new[] { "Brirevia.Essentials.Tests.Data.Licenses.Alpha.txt", "Brirevia.Essentials.Tests.Data.Licenses.Beta.Lib.txt" }, manager.LicenseResourceNames);
         Assert.Equal("Beta.Lib", manager.GetLicenseFileNameWithoutExtension(manager.LicenseResourceNames[1]));
         Assert.Equal("Alpha licence text\n", manager.GetLicenseText(manager.LicenseResourceNames[0]));
-        Assert.Null(manager.GetLicenseText("Brirevia.Tests.Data.Licenses.Missing.txt"));
+        Assert.Null(manager.GetLicenseText("Brirevia.Essentials.Tests.Data.Licenses.Missing.txt"));
     }
 }
