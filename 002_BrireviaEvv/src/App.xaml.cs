@@ -62,7 +62,6 @@ namespace Brirevia.Evv
                     AppInfrastructure.Container.RegisterInstance(guardiantService);
                     AppInfrastructure.Container.RegisterInstance<Interfaces.ILocalDataService>(localDataService);
                     AppInfrastructure.Container.RegisterInstance(postmanSettings);
-                    AppInfrastructure.Container.RegisterSingleton<Essentials.CouchbaseLite.Interfaces.ICouchbaseDataService, Essentials.CouchbaseLite.Rigging.CouchbaseDataService>();
                     AppInfrastructure.Container.RegisterSingleton<DemoRemoteDataService>();
                     AppInfrastructure.Container.RegisterSingleton<LiveRemoteDataService>();
                     AppInfrastructure.Container.RegisterSingleton<Essentials.Xam.OAuth.Interfaces.IOAuthService, OAuthService>();
