@@ -347,6 +347,12 @@ namespace Brirevia.Essentials.Xam.Rigging
                         {
                             return new Response(Brirevia.Essentials.Enumerations.ExecutionStatus.Unsuccessful, "Deserializing the http response returned null.");
                         }
+                        // Checking the token needs the sign-in service's public certificate.
+                        IResponse initResponse = await OAuth2Configuration.InitAsync();
+                        if (initResponse.WasSuccessful() == false)
+                        {
+                            return initResponse;
+                        }
                         return TokenData.ParseToken(OAuth2Configuration);
                     }
                     // On a non-OK response a non-JSON body throws, and that is reported through
