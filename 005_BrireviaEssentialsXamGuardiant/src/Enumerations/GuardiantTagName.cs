@@ -12,6 +12,14 @@ namespace Brirevia.Essentials.Xam.Guardiant.Enumerations
 		Category5,
 		Environment,
 		Message,
-		Severity
+		Severity,
+
+		// The parameter keys the apps map to the tags above.
+		AppVersion = Category1,
+		CareFabricScope = Category2,
+		AppSessionID = Category3,
+		LogEventName = Category4,
+		ExceptionCategory = Category5,
+		ExecutionStatus = Severity
 	}
 }

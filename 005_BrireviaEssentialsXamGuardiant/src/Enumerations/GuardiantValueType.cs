@@ -8,6 +8,7 @@ namespace Brirevia.Essentials.Xam.Guardiant.Enumerations
 		Boolean,
 		Decimal,
 		Integer,
-		String
+		String,
+		Number = Decimal
 	}
 }
