@@ -1,0 +1,11 @@
+// Stand-in for Syncfusion's StepStatus (Syncfusion.SfProgressBar.XForms; here in Syncfusion.Core.XForms).
+namespace Syncfusion.XForms.ProgressBar
+{
+    /// <summary>
+    /// A property of a progress-bar step.
+    /// </summary>
+    public enum StepStatus
+    {
+        NotStarted
+    }
+}
