@@ -20,6 +20,11 @@ namespace Guardiant.SDK.DCS2.Core
         private static string apiToken;
 
         /// <summary>
+        /// Gets or sets the log service's address instead of the one the environment chooses (null: the environment's).
+        /// </summary>
+        public static string BaseAddress { get; set; }
+
+        /// <summary>
         /// Chooses the log service entries are posted to.
         /// </summary>
         public static void SetEnvironment(APIEnvironment apiEnvironment)
@@ -40,7 +45,7 @@ namespace Guardiant.SDK.DCS2.Core
         /// </summary>
         public static void PostLogData(DCSLog log, string source)
         {
-            var host = environment == APIEnvironment.Production ? "https://dcs.guardiant.example" : "https://dcs-test.guardiant.example";
+            var host = BaseAddress ?? (environment == APIEnvironment.Production ? "https://dcs.guardiant.example" : "https://dcs-test.guardiant.example");
             using (var request = new HttpRequestMessage(HttpMethod.Post, host + "/logs/" + Uri.EscapeDataString(source)))
             {
                 request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", apiToken);
