@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using Brirevia.Essentials.Enumerations;
 using Brirevia.Essentials.Interfaces;
 using Brirevia.Essentials.Rigging;
-using static Brirevia.Essentials.LogHelper;
 
 namespace Brirevia.Essentials.Xam.Extended.Bindables
 {

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using Brirevia.Essentials.Enumerations;
 using Brirevia.Essentials.Rigging;
-using static Brirevia.Essentials.LogHelper;
 
 namespace Brirevia.Essentials.Xam.Extended.Bindables
 {

@@ -1,5 +1,3 @@
-using static Brirevia.Essentials.LogHelper;
-
 namespace Brirevia.Essentials.Xam.Extended.Bindables
 {
     /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using Brirevia.Essentials.Rigging;
-using static Brirevia.Essentials.LogHelper;
 
 namespace Brirevia.Essentials.Xam.Extended.Bindables
 {

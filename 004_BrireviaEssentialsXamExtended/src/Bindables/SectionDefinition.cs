@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using static Brirevia.Essentials.LogHelper;
 using Brirevia.Essentials.Rigging;
 
 namespace Brirevia.Essentials.Xam.Extended.Bindables

@@ -1,5 +1,4 @@
 using Brirevia.Essentials.Rigging;
-using static Brirevia.Essentials.LogHelper;
 
 namespace Brirevia.Essentials.Xam.Extended.Bindables
 {

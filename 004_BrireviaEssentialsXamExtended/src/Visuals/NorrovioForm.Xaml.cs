@@ -1,3 +1,4 @@
+using Brirevia.Essentials.Enumerations;
 using Brirevia.Essentials.Xam.Extended.Bindables;
 using Brirevia.Essentials.Xam.Extended.Interfaces;
 using Brirevia.Essentials.Xam.Extended.Rigging;
@@ -27,8 +28,6 @@ namespace Brirevia.Essentials.Xam.Extended.Visuals
             nameof(FormDefinitionID), typeof(string), typeof(NorrovioForm), null, BindingMode.TwoWay, null,
             FormDefinitionIDChanged);
 
-        private readonly IAnywhereDataService anyDataService;
-
         public NorrovioForm()
         {
             InitializeComponent();
@@ -55,6 +54,11 @@ namespace Brirevia.Essentials.Xam.Extended.Visuals
         /// run or when there are no values. Variables never count toward this.
         /// </summary>
         public bool IsDirty => Values?.Any(a => a.IsDirty) ?? false;
+
+        /// <summary>
+        /// True while <see cref="ForgeAsync"/> builds the form.
+        /// </summary>
+        public bool IsForging { get; private set; }
 
         /// <summary>
         /// The data set of lookups for this form.
@@ -108,12 +112,69 @@ namespace Brirevia.Essentials.Xam.Extended.Visuals
                 foreach (var value in FormData.Variables)
                     Variables.Add(new NorrovioValue(value));
 
+            IsForging = true;
             // Removes the children built by an earlier call so that repeated forging does not
             // stack layouts.
             TheLayoutRoot.Children.Clear();
             if (FormDefinition.SectionDefinitions?.Count > 0)
-                foreach (var section in FormDefinition.SectionDefinitions)
-                    continue;
+                foreach (var section in FormDefinition.SectionDefinitions.OrderBy(o => o.DisplayOrder))
+                    TheLayoutRoot.Children.Add(ForgeSection(section));
+            IsForging = false;
+        }
+
+        /// <summary>
+        /// Builds the control a definition names, bound two-way to the form value or variable its ValueID names.
+        /// Types without a control of their own show their value as text.
+        /// </summary>
+        private View ForgeControl(ControlDefinitionBase controlDefinition)
+        {
+            (View View, BindableProperty ValueProperty) control = controlDefinition.ControlType switch
+            {
+                ControlType.CheckBox => (new CheckBox(), CheckBox.IsCheckedProperty),
+                ControlType.ComboBox => (new NorrovioComboBox(), NorrovioComboBox.SelectedValueProperty),
+                ControlType.DatePicker => (new NorrovioDatePicker(), NorrovioDatePicker.DateProperty),
+                ControlType.Grid => (new NorrovioDataGrid(), NorrovioDataGrid.DataSourceProperty),
+                ControlType.Image => (new NorrovioImage(), NorrovioImage.ImageSourceProperty),
+                ControlType.ImageCapture => (new NorrovioPhotoCapture(), NorrovioPhotoCapture.ImageSourceProperty),
+                ControlType.MultilineTextBox => (new Editor(), Editor.TextProperty),
+                ControlType.TextBox => (new Entry { IsPassword = (controlDefinition as TextBoxControlDefinition)?.IsProtected == true }, Entry.TextProperty),
+                ControlType.TimePicker => (new NorrovioTimePicker(), NorrovioTimePicker.TimeProperty),
+                _ => (new Label(), Label.TextProperty)
+            };
+            control.View.AutomationId = controlDefinition.ControlID;
+            control.View.IsEnabled = controlDefinition.IsEnabled;
+            control.View.IsVisible = controlDefinition.IsVisible;
+            var value = Values.Concat(Variables).FirstOrDefault(f => f.ObservableValue.ID == controlDefinition.ValueID);
+            if (value != null)
+                control.View.SetBinding(control.ValueProperty, new Binding(nameof(ObservableValue.Value), BindingMode.TwoWay, source: value.ObservableValue));
+            return control.View;
+        }
+
+        /// <summary>
+        /// Builds a section holding the controls of its definition, in display order, each after its label when
+        /// the label is visible.
+        /// </summary>
+        private NorrovioSection ForgeSection(SectionDefinition sectionDefinition)
+        {
+            var norrovioSection = new NorrovioSection
+            {
+                IsCollapsable = sectionDefinition.IsCollapsible,
+                IsEnabled = sectionDefinition.IsEnabled,
+                IsExpanded = !sectionDefinition.IsInitiallyCollapsed,
+                IsVisible = sectionDefinition.IsVisible,
+                Margin = new Thickness(sectionDefinition.LeftMargin, sectionDefinition.TopMargin, sectionDefinition.RightMargin, sectionDefinition.BottomMargin),
+                SectionDefinition = sectionDefinition,
+                Title = sectionDefinition.Title
+            };
+            if (sectionDefinition.ControlDefinitions != null)
+                foreach (var controlDefinition in sectionDefinition.ControlDefinitions.OrderBy(o => o.DisplayOrder))
+                {
+                    if (controlDefinition.IsLabelVisible)
+                        norrovioSection.Controls.Add(new Label { Text = controlDefinition.Label, IsVisible = controlDefinition.IsVisible });
+                    norrovioSection.Controls.Add(ForgeControl(controlDefinition));
+                }
+
+            return norrovioSection;
         }
 
         public Task<DataTable> GetLookupDataTable(string dataTableName)

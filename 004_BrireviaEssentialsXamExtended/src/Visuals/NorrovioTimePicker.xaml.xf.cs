@@ -34,12 +34,12 @@ namespace Brirevia.Essentials.Xam.Extended.Visuals
 
         private static void OnTimePropertyChanged(BindableObject bindable, object oldvalue, object newvalue)
         {
-            if (bindable is NorrovioDatePicker control)
+            if (bindable is NorrovioTimePicker control)
             { 
                 if (newvalue is DateTimeOffset time)
-                    control.Date = time;                
+                    control.Time = time;                
                 else
-                    control.Date = null;
+                    control.Time = null;
             }
         }
 
