@@ -3,8 +3,7 @@ using System.Threading.Tasks;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
-using Brirevia.Essentials.Dtos;
-using Brirevia.Essentials.Dtos.Dcs;
+using Brirevia.Essentials.Enumerations;
 using Brirevia.Essentials.Interfaces;
 using Brirevia.Essentials.Rigging;
 using Brirevia.Essentials.Xam.Extended.Visuals;
@@ -51,7 +50,7 @@ namespace Brirevia.Evv
                 // after that throws. When the App is constructed again on an already-locked
                 // container, all registration, settings loading and the Startup log are skipped,
                 // and only MainPage is replaced.
-                if (!AppInfrastructure.Container.IsLocked())
+                if (!AppInfrastructure.Container.IsLocked)
                 {
                     AppInfrastructure.Container.RegisterInstance<IAppLogger>(appLogger);
                     AppInfrastructure.Container.RegisterInstance<Essentials.Xam.Interfaces.IAppSettings>(appSettings);
@@ -95,7 +94,7 @@ namespace Brirevia.Evv
 
                     ApplyTheme();
 
-                    appLogger.Log("Startup");
+                    appLogger.Log("Startup", nameof(App));
                 }
 
                 Task.Delay(50).Wait();
@@ -166,7 +165,7 @@ namespace Brirevia.Evv
                 {
                     // AppInUseStarted was set a few lines above, so this duration is close to zero
                     // seconds. It marks the start of a session rather than measuring one.
-                    appLogger.Log("AppInUse", nameof(OnResume), logTarget: LogTarget.AppCenter | LogTarget.Console, targetLevel: LogTarget.AppCenter, logParameters: new LogParameter("DurationInSeconds", (DateTimeOffset.Now - appSettings.AppInUseStarted).TotalSeconds.ToString("F2"), LogTarget.AppCenter));
+                    appLogger.Log("AppInUse", nameof(OnResume), logTarget: LogTarget.AppCenter | LogTarget.Console, appAndDeviceInfoLogTarget: LogTarget.AppCenter, logParameters: new LogParameter("DurationInSeconds", (DateTimeOffset.Now - appSettings.AppInUseStarted).TotalSeconds.ToString("F2"), LogTarget.AppCenter));
                 }
             }
         }
@@ -190,11 +189,11 @@ namespace Brirevia.Evv
                     {
                         if (appSettings.UserLoggedInStarted.HasValue)
                         {
-                            appLogger.Log("AppInUseWhileUserLoggedIn", nameof(OnSleep), logTarget: LogTarget.AppCenter | LogTarget.Console, targetLevel: LogTarget.AppCenter, logParameters: new LogParameter("DurationInSeconds", (DateTimeOffset.Now - appSettings.UserLoggedInStarted.Value).TotalSeconds.ToString("F2"), LogTarget.AppCenter));
+                            appLogger.Log("AppInUseWhileUserLoggedIn", nameof(OnSleep), logTarget: LogTarget.AppCenter | LogTarget.Console, appAndDeviceInfoLogTarget: LogTarget.AppCenter, logParameters: new LogParameter("DurationInSeconds", (DateTimeOffset.Now - appSettings.UserLoggedInStarted.Value).TotalSeconds.ToString("F2"), LogTarget.AppCenter));
                         }
                     }
 
-                    appLogger.Log("AppInUse", nameof(OnSleep), logTarget: LogTarget.AppCenter | LogTarget.Console, targetLevel: LogTarget.AppCenter, logParameters: new LogParameter("DurationInSeconds", (DateTimeOffset.Now - appSettings.AppInUseStarted).TotalSeconds.ToString("F2"), LogTarget.AppCenter));
+                    appLogger.Log("AppInUse", nameof(OnSleep), logTarget: LogTarget.AppCenter | LogTarget.Console, appAndDeviceInfoLogTarget: LogTarget.AppCenter, logParameters: new LogParameter("DurationInSeconds", (DateTimeOffset.Now - appSettings.AppInUseStarted).TotalSeconds.ToString("F2"), LogTarget.AppCenter));
                 }
 
                 // The save is started without being awaited. The short delay below gives it a head
@@ -228,7 +227,7 @@ namespace Brirevia.Evv
             {
                 // As in OnResume, this duration is measured from a timestamp set just above, so it
                 // is near zero.
-                appLogger.Log("AppInUse", nameof(OnStart), logTarget: LogTarget.AppCenter | LogTarget.Console, targetLevel: LogTarget.AppCenter, logParameters: new LogParameter("DurationInSeconds", (DateTimeOffset.Now - appSettings.AppInUseStarted).TotalSeconds.ToString("F2"), LogTarget.AppCenter));
+                appLogger.Log("AppInUse", nameof(OnStart), logTarget: LogTarget.AppCenter | LogTarget.Console, appAndDeviceInfoLogTarget: LogTarget.AppCenter, logParameters: new LogParameter("DurationInSeconds", (DateTimeOffset.Now - appSettings.AppInUseStarted).TotalSeconds.ToString("F2"), LogTarget.AppCenter));
             }
         }
 
@@ -248,7 +247,7 @@ namespace Brirevia.Evv
             IResponse closeDatabaseResponse = await localDataService.CloseDatabaseAsync(dataSourceType);
             if (!closeDatabaseResponse.WasSuccessful())
             {
-                appLogger.Log($"CloseDatabase: {dataSourceType}", "Unsuccessful", logTarget: LogTarget.AppCenter | LogTarget.Console, targetLevel: LogTarget.AppCenter,
+                appLogger.Log($"CloseDatabase: {dataSourceType}", "Unsuccessful", logTarget: LogTarget.AppCenter | LogTarget.Console, appAndDeviceInfoLogTarget: LogTarget.AppCenter,
                     logParameters: new LogParameter[]
                     {
                             new LogParameter("DurationInSeconds", (DateTimeOffset.Now - startTime).TotalSeconds.ToString("F2"), LogTarget.AppCenter),

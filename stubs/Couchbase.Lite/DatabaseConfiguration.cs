@@ -12,7 +12,7 @@ namespace Couchbase.Lite
         /// <summary>
         /// Gets or sets the folder that holds the databases (by default CouchbaseLite under the local application data folder).
         /// </summary>
-        public string Directory { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CouchbaseLite");
+        public string Directory { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "CouchbaseLite");
 
         /// <summary>
         /// Gets or sets the key of an encrypted database; null for a plain one.

@@ -18,7 +18,7 @@ namespace Xamarin.Essentials
         /// <summary>
         /// The folder that holds the store's file (set by the phone).
         /// </summary>
-        public static string Folder { get; set; } = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+        public static string Folder { get; set; } = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
 
         private static string FilePath => Path.Combine(Folder, "securestorage");
 

@@ -76,8 +76,8 @@ namespace Brirevia.Evv.Bindables
         /// <param name="appLogger">The application logger.</param>
         /// <param name="appSettings">The application settings.</param>
         /// <param name="localDataService">The local data service.</param>
-        /// <param name="clockInCommand">The clock in command.</param>
-        public MobileAppointmentBindable(MobileAppointment mobileAppointment, IAppLogger appLogger, IAppSettings appSettings, ILocalDataService localDataService, ICommand clockInCommand)
+        /// <param name="clockInCommand">The clock in command; none where the appointment is not listed.</param>
+        public MobileAppointmentBindable(MobileAppointment mobileAppointment, IAppLogger appLogger, IAppSettings appSettings, ILocalDataService localDataService, ICommand clockInCommand = null)
         {
             this.mobileAppointment = mobileAppointment;
 
@@ -337,6 +337,12 @@ namespace Brirevia.Evv.Bindables
         /// </summary>
         /// <value><c>true</c> if this instance is completed; otherwise, <c>false</c>.</value>
         public bool IsCompleted => mobileAppointment?.IsCompleted ?? false;
+
+        /// <summary>
+        /// Gets a value indicating whether the visit of this appointment is submitted but not yet transmitted.
+        /// </summary>
+        /// <value><c>true</c> if the submission is pending; otherwise, <c>false</c>.</value>
+        public bool IsPendingSubmissions => VisitSubmissionDetails?.TransmittedDate.HasValue == false;
 
         /// <summary>
         /// Gets a value indicating whether this instance is map at address enabled.
@@ -761,9 +767,9 @@ namespace Brirevia.Evv.Bindables
             // Completed appointments have already returned above, so this line always reads "No".
             // A missing date leaves its label empty.
             returnString = "Designated as Completed in EHR: " + (this.IsCompleted ? "Yes" : "No")
-                           + Environment.NewLine
+                           + System.Environment.NewLine
                            + "Submitted at: " + submittedDate
-                           + Environment.NewLine
+                           + System.Environment.NewLine
                            + "Transmitted at: " + transmittedDate;
 
             return returnString;

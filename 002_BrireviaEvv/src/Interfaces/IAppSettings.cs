@@ -1,4 +1,3 @@
-using Guardiant.Core.Interfaces.Objects;
 using Brirevia.Essentials.Interfaces;
 using Brirevia.Essentials.Xam.Extended.Interfaces;
 using Brirevia.Evv.Rigging;

@@ -62,7 +62,7 @@ namespace Brirevia.Evv.Pages
                             // Moves to the date of the open visit so the user can submit or undo
                             // it. If no loaded appointment matches, the visit's clock-in date is
                             // used instead, and both may be null.
-                            MobileAppointmentBindable mobileAppointmentBindable = allAppointmentBindables.FirstOrDefault(appointment => appointment.EvvVisitId == evvVisit.Id);
+                            MobileAppointmentBindable mobileAppointmentBindable = allAppointmentBindables.FirstOrDefault(appointment => appointment.AppointmentID?.ID == evvVisit.AppointmentID?.ID);
 
                             await TryToGoToDate(
                                 mobileAppointmentBindable?.StartDate ??

@@ -1,6 +1,5 @@
 using Brirevia.Essentials;
 using Brirevia.Essentials.CareFabric.Cdm.Entities;
-using Brirevia.Essentials.CareFabric.Sdk.DataRequests;
 using Brirevia.Essentials.Interfaces;
 using Brirevia.Essentials.CouchbaseLite;
 using Brirevia.Essentials.CouchbaseLite.Interfaces;
@@ -11,12 +10,8 @@ using Brirevia.Essentials.Xam.Extended.Pages;
 using Brirevia.Essentials.Xam.Extended.Visuals;
 using Brirevia.Evv.Bindables;
 using Brirevia.Evv.Enumerations;
-using Brirevia.Evv.FileModels;
 using Brirevia.Evv.Interfaces;
-using Brirevia.Evv.Models;
-using Brirevia.Evv.Renderers;
 using Brirevia.Evv.Rigging;
-using Brirevia.StewardSender.Bindables;
 using FormsControls.Base;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
@@ -57,7 +52,7 @@ namespace Brirevia.Evv.Pages
             appSettings = AppInfrastructure.Container.GetInstance<IAppSettings>();
             localDataService = AppInfrastructure.Container.GetInstance<ILocalDataService>();
 
-            clockInCommand = new Xamarin.Forms.Command(OnClockIn);
+            clockInCommand = new Xamarin.Forms.Command(AppointmentListView_ItemTapped);
 
             InitializeComponent();
 
@@ -169,7 +164,7 @@ namespace Brirevia.Evv.Pages
             catch (Exception ex)
             {
                 appLogger.Log(ex
-                    , parameters: new[] {
+                    , logParameters: new[] {
                         new LogParameter("ExceptionCategory", nameof(Couchbase) , LogTarget.HiddenModal)
                         , new LogParameter("LogEventName", $"GetAllAsync<{nameof(MobileAppointment)}>", LogTarget.HiddenModal)
                         , new LogParameter("Method", $"{nameof(AppointmentsPage)}.{nameof(GetMobileAppointmentBindablesAsync)}", LogTarget.HiddenModal) });
@@ -194,39 +189,6 @@ namespace Brirevia.Evv.Pages
 
             PreviousDayButton.IsVisible = true;
             TodayButton.IsVisible = (DateTime.Today != currentDay);
-        }
-
-        private async void OnClockIn(object obj)
-        {
-            IsEnabled = false;
-
-            try
-            {
-                MobileAppointmentBindable tappedAppointmentBindable = default;
-
-                // The tapped bindable is matched by reference against the cached list. If it is
-                // not found, or the list is null, the AppointmentID access below throws before any
-                // page is pushed.
-                foreach (MobileAppointmentBindable appointmentBindable in allAppointmentBindables)
-                {
-                    if (appointmentBindable == obj)
-                    {
-                        tappedAppointmentBindable = appointmentBindable;
-                        break;
-                    }
-                }
-
-                CheckListModalPage checkListModalPage = new CheckListModalPage(ClockActivityType.ClockInActivity
-                    , tappedAppointmentBindable.AppointmentID);
-
-                await Navigation.PushModalAsync(checkListModalPage);
-            }
-            finally
-            {
-                // IsEnabled comes back on right after the modal is pushed, so the page is usable
-                // again once the checklist modal is closed.
-                IsEnabled = true;
-            }
         }
 
         private void OnDisplayClockOutVisual(object arg1)
@@ -261,13 +223,13 @@ namespace Brirevia.Evv.Pages
                 if (!string.IsNullOrWhiteSpace(evvVisit?.AppointmentID?.ID))
                 {
                     MobileAppointmentBindable appointmentBindable = allAppointmentBindables?
-                        .FirstOrDefault(f => f.AppointmentId == evvVisit.AppointmentID.ID);
+                        .FirstOrDefault(f => f.AppointmentID?.ID == evvVisit.AppointmentID.ID);
 
                     if (appointmentBindable != null)
                     {
-                        // This reuses the same clock-in path as tapping a visit, which opens the
-                        // clock-in checklist for the visit that is past its end date.
-                        OnClockIn(appointmentBindable);
+                        // This reuses the same path as the Start button of a visit, which resumes the
+                        // visit that is past its end date.
+                        AppointmentListView_ItemTapped(appointmentBindable);
                     }
                 }
             }
@@ -346,82 +308,6 @@ namespace Brirevia.Evv.Pages
             IsEnabled = true;
         }
 
-        private async void RefreshScheduleButtonTapped(object sender, EventArgs e)
-        {
-            IsEnabled = false;
-
-            try
-            {
-                IResponse<List<MobileAppointment>> mobileAppointmentsResponse = null;
-
-                // The refresh work is queued on the main thread and not awaited, so this method
-                // continues at once and mobileAppointmentsResponse is normally still null when it
-                // is checked below. In that case the list is rebuilt from the bindables already in
-                // memory, not from the newly downloaded data.
-                Device.BeginInvokeOnMainThread(async () =>
-                {
-                    using (NorrovioLoading loading = new NorrovioLoading("Please wait", "Downloading latest visits..."))
-                    {
-                        BusyIndicator waiter = loading;
-                        waiter.IsBusy = true;
-
-                        try
-                        {
-                            // The stored appointments are deleted before connectivity is checked,
-                            // so with no Internet access the local "MobileAppointments" store is
-                            // left empty and nothing is reloaded into it.
-                            await localDataService.DeleteAllAsync(DataSourceType.App, "MobileAppointments");
-
-                            NetworkAccess networkAccess = Xamarin.Essentials.Connectivity.NetworkAccess;
-
-                            if (networkAccess == NetworkAccess.Internet)
-                            {
-                                await Hydrator.HydrateForCurrentUserAsync(
-                                    this,
-                                    forceReload: true);
-
-                                mobileAppointmentsResponse = await localDataService.GetAllAsync<MobileAppointment>(DataSourceType.App, "MobileAppointments");
-                            }
-                        }
-                        catch (Exception ex)
-                        {
-                            Crashes.TrackError(ex);
-                            Analytics.TrackEvent($"Error refreshing visits - {ex.Message}");
-
-                            // Busy is cleared before the dialog is shown so the loading visual
-                            // does not sit over the error message; the finally block clears it
-                            // again, and setting false twice is harmless.
-                            waiter.IsBusy = false;
-
-                            _ = await NorrovioDialogBox.ShowAsync("Unable to refresh visits"
-                                , "A Wi-Fi or Cellular connection was unable to be established at this time.\n\nPlease try again when you are connected on either Wi-Fi or Cellular"
-                                , "Ok"
-                                , UIUtils.FontAwesomeFont
-                                , UIUtils.FontAwesomeIconExclamation
-                                , (Color)Application.Current.Resources["PrimaryColor"]);
-                        }
-                        finally
-                        {
-                            waiter.IsBusy = false;
-                        }
-                    }
-                });
-
-                if ((mobileAppointmentsResponse != null) && mobileAppointmentsResponse.WasSuccessful())
-                {
-                    allAppointmentBindables = mobileAppointmentsResponse.Value?
-                        .Select(s => new MobileAppointmentBindable(s, appLogger, appSettings, localDataService, clockInCommand))
-                        .ToList();
-                }
-
-                await RefreshAppointmentListAsync();
-            }
-            finally
-            {
-                IsEnabled = true;
-            }
-        }
-
         private async void SubmissionHistoryButtonTapped(object sender, EventArgs e)
         {
             IsEnabled = false;
@@ -431,49 +317,6 @@ namespace Brirevia.Evv.Pages
             try
             {
                 await Navigation.PushAsync(new MessageHistoryPage { PageAnimation = new SlidePageAnimation() { Duration = AnimationDuration.Normal, Subtype = AnimationSubtype.FromRight, Type = AnimationType.SlideInOverlay } });
-            }
-            finally
-            {
-                IsEnabled = true;
-            }
-        }
-
-        private async void SystemDetailsButtonTapped(object sender, EventArgs e)
-        {
-            IsEnabled = false;
-
-            NavigationDrawer.IsOpen = false;
-
-            try
-            {
-                IResponse<List<SystemDetail>> systemDetailsRequest = await localDataService.GetAllAsync<SystemDetail>(DataSourceType.App, "SystemDetails");
-
-                SystemDetail systemDetail = systemDetailsRequest?.Value?.FirstOrDefault();
-
-                CheckListModalPage checkListModalPage = new CheckListModalPage(ClockActivityType.ActionCheckListActivity, true);
-
-                await Navigation.PushModalAsync(checkListModalPage);
-
-                // A missing SystemDetail passes nulls throughout, and missing signature times are
-                // passed as DateTime.MinValue.
-                await checkListModalPage.DisplayAllCheckListResponses((SystemDetailChecklist)systemDetail?.CheckList
-                    , systemDetail?.AdditionalInformation
-                    , true
-                    , systemDetail?.PatientSignature?.SignatureBase64
-                    , systemDetail?.PatientSignature?.SignatureTimestampUtc ?? DateTime.MinValue
-                    , systemDetail?.PatientSignature?.SignerName
-                    , systemDetail?.CaregiverSignature?.SignatureBase64
-                    , systemDetail?.CaregiverSignature?.SignatureTimestampUtc ?? DateTime.MinValue
-                    , systemDetail?.CaregiverSignature?.SignerName
-                    , systemDetail?.SupervisorSignature?.SignatureBase64
-                    , systemDetail?.SupervisorSignature?.SignatureTimestampUtc ?? DateTime.MinValue
-                    , systemDetail?.SupervisorSignature?.SignerName
-                    , systemDetail?.Timings?.CheckInScreenDisplayUtc
-                    , systemDetail?.Timings?.CheckOutScreenDisplayUtc
-                    , systemDetail?.Timings?.AdditionalInfoScreenDisplayUtc
-                    , systemDetail?.Timings?.PatientSignatureScreenDisplayUtc
-                    , systemDetail?.Timings?.CaregiverSignatureScreenDisplayUtc
-                    , systemDetail?.Timings?.SupervisorSignatureScreenDisplayUtc);
             }
             finally
             {

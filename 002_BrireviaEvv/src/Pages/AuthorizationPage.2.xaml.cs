@@ -3,7 +3,6 @@ using Guardiant.SDK.DCS2.Core;
 using Brirevia.Essentials.CareFabric.Cdm.Entities;
 using Brirevia.Essentials.CareFabric.Sdk.Rigging;
 using Brirevia.Essentials.Enumerations;
-using Brirevia.Essentials.Exceptions;
 using Brirevia.Essentials.Interfaces;
 using Brirevia.Essentials.Rigging;
 using Brirevia.Evv.Enumerations;
@@ -21,6 +20,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Environment = System.Environment;
 
 namespace Brirevia.Evv.Pages
 {
@@ -86,7 +86,7 @@ namespace Brirevia.Evv.Pages
 
                     // Waits for the message submission to finish before the local visit is
                     // deleted.
-                    var submitMesagesStatus = await systemService.WaitForSubmitCareFabricMessagesCompletedAsync();
+                    await systemService.WaitForSubmitCareFabricMessagesCompletedAsync();
 
                     // Delete visit from the local data source.
                     await localDataService.DeleteAsync(DataSourceType.App, "EvvVisits", evvVisit.AppointmentID?.ID);

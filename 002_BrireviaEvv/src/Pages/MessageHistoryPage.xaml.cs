@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Brirevia.Evv.Rigging;
-using Brirevia.Evv.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Brirevia.Evv.Bindables;

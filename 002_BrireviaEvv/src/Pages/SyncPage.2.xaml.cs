@@ -19,6 +19,7 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Environment = System.Environment;
 
 namespace Brirevia.Evv.Pages
 {
@@ -90,7 +91,8 @@ namespace Brirevia.Evv.Pages
                 if (doRefresh)
                 {
                     SyncStatusLabel.Text = $"({++stepNumber}/{numberOfSteps})";
-                    syncDetails.StepResults.AddRange(await SyncAppointments());
+                    syncDetails.StepResults.AddRange(await SynchronizeAppointmentsAsync());
+                    syncDetails.StepResults.AddRange(await SynchronizeUpcomingScheduleAsync());
                 }
 
                 if (doRefresh)
@@ -126,7 +128,7 @@ namespace Brirevia.Evv.Pages
                     if (syncDetails.WasSuccessful)
                     {
                         appLogger.Log("SyncPerformed",
-                            nameof(LogEventStatus.Successful),
+                            nameof(ExecutionStatus.Successful),
                             null,
                             null,
                             LogTarget.BugSense,
@@ -207,7 +209,7 @@ namespace Brirevia.Evv.Pages
                     MessagingCenter.Send<object, PageViewedEventArgs>(this,
                         "XamarinPageViewed",
                         new PageViewedEventArgs(GetType().Name,
-                            nameof(LogEventStatus.Successful),
+                            nameof(ExecutionStatus.Successful),
                             (DateTimeOffset.Now - (DateTimeOffset)startTime).TotalSeconds,
                             null));
                 }
@@ -339,7 +341,7 @@ namespace Brirevia.Evv.Pages
                         careFabricMessage.MessageID.ToString());
 
                     appLogger.Log("VisitDeleted",
-                        nameof(LogEventStatus.Successful),
+                        nameof(ExecutionStatus.Successful),
                         null,
                         null,
                         LogTarget.BugSense,
@@ -387,7 +389,8 @@ namespace Brirevia.Evv.Pages
                     var syncStepResult = new SynchronizationStepResult(
                         $"Get/Store Client Images({response.Value.Count})",
                         DateTimeOffset.Now - start,
-                        true);
+                        true,
+                        null);
                     var tasks = new List<Task>();
                     foreach (var clientSummary in response.Value)
                     {

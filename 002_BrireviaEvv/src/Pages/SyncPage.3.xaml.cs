@@ -13,12 +13,8 @@ using Brirevia.Evv.Rigging;
 
 namespace Brirevia.Evv.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SyncPage : AnimationPage
     {
-        private readonly ILocalDataService localDataService;
-        private readonly IRemoteDataService remoteDataService;
-
         /// <summary>
         /// SyncMobileClientTasks
         /// </summary>
@@ -27,7 +23,7 @@ namespace Brirevia.Evv.Pages
             var returnValue = new List<SynchronizationStepResult>();
             var start = DateTimeOffset.Now;
             var localClientSummariesResults = await localDataService.GetAllAsync<ClientSummary>(DataSourceType.App, "ClientSummaries");
-            returnValue.Add(new SynchronizationStepResult(stepName: "Get Local Client Summaries", duration: DateTimeOffset.Now - start, wasSuccessfull: localClientSummariesResults.WasSuccessful(), message: localClientSummariesResults.Message));
+            returnValue.Add(new SynchronizationStepResult(name: "Get Local Client Summaries", processTimeSpan: DateTimeOffset.Now - start, wasSuccessful: localClientSummariesResults.WasSuccessful(), errorMessage: localClientSummariesResults.Message));
 
             if (localClientSummariesResults.WasSuccessful())
             {
@@ -35,7 +31,7 @@ namespace Brirevia.Evv.Pages
                 {
                     start = DateTimeOffset.Now;
                     var remoteMobileClientTasks = await remoteDataService.ListMobileClientTaskAsync(clientIDs: localClientSummariesResults.Value.Select(s => s.ClientID).ToList());
-                    returnValue.Add(new SynchronizationStepResult(stepName: "Get Remote Mobile Client Tasks", duration: DateTimeOffset.Now - start, wasSuccessfull: remoteMobileClientTasks.WasSuccessful(), message: remoteMobileClientTasks.Message));
+                    returnValue.Add(new SynchronizationStepResult(name: "Get Remote Mobile Client Tasks", processTimeSpan: DateTimeOffset.Now - start, wasSuccessful: remoteMobileClientTasks.WasSuccessful(), errorMessage: remoteMobileClientTasks.Message));
 
                     if (remoteMobileClientTasks.WasSuccessful())
                     {
@@ -50,14 +46,14 @@ namespace Brirevia.Evv.Pages
                                     // Keyed by client ID, so a later task for the same client
                                     // overwrites an earlier one in the same batch, and which one
                                     // survives depends on task scheduling.
-                                    await localDataService.UpsertAsync(dataSourceType: DataSourceType.App, resourceName: "ClientTasks", entity: evvClientTask, id: evvClientTask.ClientID.ID);
+                                    await localDataService.UpsertAsync(dataSourceType: DataSourceType.App, collectionName: "ClientTasks", value: evvClientTask, id: evvClientTask.ClientID.ID);
                                 }));
                             }
                             // If any upsert throws, this await rethrows and the "Store" result is
                             // never added; the step is only ever recorded as successful.
                             await WaitForAllTasksToComplete(tasks: tasks);
                             
-                            returnValue.Add(new SynchronizationStepResult(stepName: "Store Local Mobile Client Tasks", duration: DateTimeOffset.Now - start, wasSuccessfull: true, message: null));
+                            returnValue.Add(new SynchronizationStepResult(name: "Store Local Mobile Client Tasks", processTimeSpan: DateTimeOffset.Now - start, wasSuccessful: true, errorMessage: null));
                         }
                     }
                 }
@@ -74,7 +70,7 @@ namespace Brirevia.Evv.Pages
             var returnValue = new List<SynchronizationStepResult>();
             var start = DateTimeOffset.Now;
             var localMobileAppointmentResults = await localDataService.GetAllAsync<MobileAppointment>(DataSourceType.App, "MobileAppointments");
-            returnValue.Add(new SynchronizationStepResult(stepName: "Get Local Mobile Appointments", duration: DateTimeOffset.Now - start, wasSuccessfull: localMobileAppointmentResults.WasSuccessful(), message: localMobileAppointmentResults.Message));
+            returnValue.Add(new SynchronizationStepResult(name: "Get Local Mobile Appointments", processTimeSpan: DateTimeOffset.Now - start, wasSuccessful: localMobileAppointmentResults.WasSuccessful(), errorMessage: localMobileAppointmentResults.Message));
 
             // Unlike the client task sync, this does not check that the local read succeeded; a
             // failed read with no value skips the remote call and returns just the one failed
@@ -85,9 +81,9 @@ namespace Brirevia.Evv.Pages
                 // remote call is still made with an empty ID list.
                 var evvAppointments = localMobileAppointmentResults.Value.Where(w => w.IsEvv && !w.IsCompleted);
                 start = DateTimeOffset.Now;
-                var remoteEvvValidationCriteria = await remoteDataService.ListEvvValidationCriteriaAsync(mobileAppointmentIDs: evvAppointments.Select(s => s.AppointmentID).ToList());
+                var remoteEvvValidationCriteria = await remoteDataService.ListEvvValidationCriteriaAsync(appointmentIDs: evvAppointments.Select(s => s.AppointmentID).ToList());
 
-                returnValue.Add(new SynchronizationStepResult(stepName: "Get Remote Evv Validation Criterias", duration: DateTimeOffset.Now - start, wasSuccessfull: remoteEvvValidationCriteria.WasSuccessful(), message: remoteEvvValidationCriteria.Message));
+                returnValue.Add(new SynchronizationStepResult(name: "Get Remote Evv Validation Criterias", processTimeSpan: DateTimeOffset.Now - start, wasSuccessful: remoteEvvValidationCriteria.WasSuccessful(), errorMessage: remoteEvvValidationCriteria.Message));
 
                 if (remoteEvvValidationCriteria.WasSuccessful())
                 {
@@ -107,7 +103,7 @@ namespace Brirevia.Evv.Pages
                             {
                                 // Keyed by appointment ID, so each refresh replaces the stored
                                 // details for that appointment.
-                                await localDataService.UpsertAsync(dataSourceType: DataSourceType.App, resourceName: "EvvAppointmentDetails", entity: appointmentDetail, id: appointmentDetail.AppointmentID.ID);
+                                await localDataService.UpsertAsync(dataSourceType: DataSourceType.App, collectionName: "EvvAppointmentDetails", value: appointmentDetail, id: appointmentDetail.AppointmentID.ID);
                             }));
                         }
                     }
@@ -118,14 +114,14 @@ namespace Brirevia.Evv.Pages
                         {
                             tasks.Add(Task.Run(async () =>
                             {
-                                await localDataService.UpsertAsync(dataSourceType: DataSourceType.App, resourceName: "EvvValidationCriteria", entity: validationCriteria, id: validationCriteria.EvvValidationCriteriaID.ID);
+                                await localDataService.UpsertAsync(dataSourceType: DataSourceType.App, collectionName: "EvvValidationCriteria", value: validationCriteria, id: validationCriteria.EvvValidationCriteriaID.ID);
                             }));
                         }
                     }
 
                     await WaitForAllTasksToComplete(tasks: tasks);
 
-                    returnValue.Add(new SynchronizationStepResult(stepName: "Store Local Evv Validation Criterias", duration: DateTimeOffset.Now - start, wasSuccessfull: true, message: null));
+                    returnValue.Add(new SynchronizationStepResult(name: "Store Local Evv Validation Criterias", processTimeSpan: DateTimeOffset.Now - start, wasSuccessful: true, errorMessage: null));
                 }
             }
 

@@ -3,11 +3,9 @@ using Brirevia.Essentials;
 using Brirevia.Essentials.CareFabric.Cdm.Entities;
 using Brirevia.Essentials.CareFabric.Sdk.Rigging;
 using Brirevia.Essentials.Rigging;
-using Brirevia.Essentials.Storage;
 using Brirevia.Evv.Enumerations;
 using Brirevia.Evv.Interfaces;
 using Brirevia.Evv.Rigging;
-using Brirevia.Evv.Rigging.Bindings;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -19,7 +17,6 @@ namespace Brirevia.Evv.Pages
     /// <summary>
     /// This is the main synchronization page for the Xamarin Forms application.
     /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SyncPage : AnimationPage
     {
         #region Synchronization Methods
@@ -63,7 +60,7 @@ namespace Brirevia.Evv.Pages
             }
             // Reported as successful even when the fetch failed or returned nothing, since no
             // store was attempted.
-            resultList.Add(new SynchronizationStepResult("Store Local Appointments", DateTimeOffset.Now - stepTimer, true));
+            resultList.Add(new SynchronizationStepResult("Store Local Appointments", DateTimeOffset.Now - stepTimer, true, null));
 
             return resultList;
         }

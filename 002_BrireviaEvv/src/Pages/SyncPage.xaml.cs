@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using FormsControls.Base;
 using Brirevia.Essentials.CareFabric.Cdm.Entities;
-using Brirevia.Essentials.Collections;
 using Brirevia.Essentials.Rigging;
 using Brirevia.Essentials.Xam.Extended.Visuals;
 using Brirevia.Evv.Bindables;
@@ -101,7 +100,7 @@ namespace Brirevia.Evv.Pages
 				// page stays disabled.
 				if (mobileAppointment != null && mobileAppointment.WasSuccessful())
 				{
-					await Navigation.PushAsync(new VisitValidationPage(new MobileAppointmentBindable(mobileAppointment.Value, appLogger, appSettings, localDataService), inValidationVisit, true)
+					await Navigation.PushAsync(new VisitValidationPage(new MobileAppointmentBindable(mobileAppointment.Value, appLogger, appSettings, localDataService, null), inValidationVisit, true)
 					{
 						PageAnimation = new SlidePageAnimation() { Duration = AnimationDuration.Long, Subtype = AnimationSubtype.FromRight, Type = AnimationType.SlideOnTop }
 					}, true);

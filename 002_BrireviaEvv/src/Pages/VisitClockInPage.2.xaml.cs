@@ -9,6 +9,17 @@ namespace Brirevia.Evv.Pages {
     ///VisitClockInPage
     /// </summary>
     public partial class VisitClockInPage : global::FormsControls.Base.AnimationPage {
+        private Label AppNameLabel;
+        private Label ClientNameLabel;
+        private Label ServiceNameLabel;
+        private Label AppointmentTimeRangeLabel;
+        private Grid EditActualStartTimeGrid;
+        private Label ActualVisitTimeLabel;
+        private SfButton ActualVisitTimeButton;
+        private Frame TheLocationMapFrame;
+        private SfButton StartVisitButton;
+        private SfBusyIndicator StartVisitBusyIndicator;
+
         /// <summary>
         /// Builds the page in code, then registers each named control so lookups by name still
         /// resolve.

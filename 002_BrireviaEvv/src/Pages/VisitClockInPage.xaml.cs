@@ -20,6 +20,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 using Xamarin.Forms.Xaml;
 using Extensions = Brirevia.Essentials.CareFabric.Sdk.Rigging.Extensions;
+using Environment = System.Environment;
+using Map = Xamarin.Forms.Maps.Map;
 
 namespace Brirevia.Evv.Pages
 {
@@ -118,7 +120,7 @@ namespace Brirevia.Evv.Pages
                 }
                 catch (Exception exception)
                 {
-                    appLogger.Log(exception, parameters: new[]
+                    appLogger.Log(exception, logParameters: new[]
                     {
                         new LogParameter("ExceptionCategory", "Xamarin"),
                         new LogParameter("LogEventName", "CreateMap"),
@@ -176,7 +178,7 @@ namespace Brirevia.Evv.Pages
                                     }
                                     catch (Exception exception)
                                     {
-                                        appLogger.Log(exception, parameters: new[]
+                                        appLogger.Log(exception, logParameters: new[]
                                         {
                                             new LogParameter("ExceptionCategory", "Xamarin"),
                                             new LogParameter("LogEventName", $"GetGPSLocation try #{i + 1}"),
@@ -351,7 +353,7 @@ namespace Brirevia.Evv.Pages
             // Reports time spent on the page before leaving.
             MessagingCenter.Send<object, PageViewedEventArgs>(this, "XamarinPageViewed", new PageViewedEventArgs(
                 this.GetType().Name,
-                nameof(ResultState.Successful),
+                "Successful",
                 (DateTimeOffset.Now - startTime).TotalSeconds));
             _ = await Navigation.PopAsync();
             IsEnabled = true;
@@ -470,9 +472,9 @@ namespace Brirevia.Evv.Pages
                         startEvvVisitCareFabricMessage.MessageID.ToString());
 
                 appLogger.Log("VisitStarted",
-                              ResultState.Successful.ToString(),
-                              logTargets: LogTarget.Mobile | LogTarget.WebService,
-                              parameters: new LogParameter(nameof(PageViewedEventArgs.DurationInSeconds),
+                              "Successful",
+                              logTarget: LogTarget.Mobile | LogTarget.WebService,
+                              logParameters: new LogParameter(nameof(PageViewedEventArgs.DurationInSeconds),
                                               (DateTimeOffset.Now - startTime).TotalSeconds.ToString("F2"),
                                               LogTarget.WebService));
 
@@ -481,7 +483,7 @@ namespace Brirevia.Evv.Pages
 
                 MessagingCenter.Send<object, PageViewedEventArgs>(this, "XamarinPageViewed", new PageViewedEventArgs(
                     this.GetType().Name,
-                    nameof(ResultState.Successful),
+                    "Successful",
                     (DateTimeOffset.Now-startTime).TotalSeconds));
 
                 var visitInProgressPage = new VisitInProgressPage(mobileAppointmentBindable, evvVisit)
@@ -504,7 +506,7 @@ namespace Brirevia.Evv.Pages
             {
                 // Failures are logged only; the finally block restores the button so the worker
                 // can try again.
-                appLogger.Log(exception, parameters: new[]
+                appLogger.Log(exception, logParameters: new[]
                 {
                     new LogParameter("ExceptionCategory", "Xamarin"),
                     new LogParameter("LogEventName", "StartVisit"),

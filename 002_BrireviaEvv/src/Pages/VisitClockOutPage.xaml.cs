@@ -11,7 +11,6 @@ using Brirevia.Essentials.Xam.Events;
 using Brirevia.Essentials.Xam.Extended.Visuals;
 using Brirevia.Evv.Bindables;
 using Brirevia.Evv.Enumerations;
-using Brirevia.Evv.Events;
 using Brirevia.Evv.Interfaces;
 using Brirevia.Evv.Rigging;
 using Brirevia.Evv.Visuals;

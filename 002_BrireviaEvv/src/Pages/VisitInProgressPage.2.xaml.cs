@@ -3,14 +3,9 @@ using Brirevia.Essentials.CareFabric.Cdm.Entities;
 using Brirevia.Essentials.CareFabric.Sdk.Rigging;
 using Brirevia.Essentials.Rigging;
 using Brirevia.Essentials.Xam.Extended.Visuals;
-using Brirevia.Evv.Acquire;
-using Brirevia.Evv.Analyzers;
 using Brirevia.Evv.Bindables;
 using Brirevia.Evv.Enumerations;
 using Brirevia.Evv.Interfaces;
-using Brirevia.Evv.Location;
-using Brirevia.Evv.Navigation;
-using Brirevia.Evv.Pages.Panes;
 using Brirevia.Evv.Rigging;
 using Brirevia.Evv.Visuals;
 using System;
@@ -19,9 +14,6 @@ using System.Runtime.CompilerServices;
 using SC = System.Collections;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using EvvLocation = Brirevia.Evv.Location.Device;
-using InteractionTriggers = Brirevia.StewardSender.Enumerations.InteractionTriggers;
-using Brirevia.Evv.Cloaking;
 
 namespace Brirevia.Evv.Pages
 {

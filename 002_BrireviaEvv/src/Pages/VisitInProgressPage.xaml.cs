@@ -14,12 +14,12 @@ using Brirevia.Essentials.Xam.Events;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using LogLevel = Brirevia.Essentials.Enumerations.LogLevel;
 using Brirevia.Essentials.CareFabric.Sdk.Rigging;
 using Brirevia.Essentials.Interfaces;
 using Brirevia.Essentials.Xam.Extended.Visuals;
 using Xamarin.Essentials;
 using Extensions = Brirevia.Essentials.Rigging.Extensions;
+using Environment = System.Environment;
 
 namespace Brirevia.Evv.Pages
 {
@@ -62,7 +62,7 @@ namespace Brirevia.Evv.Pages
 			// Each task gets SaveChangeToEvvVisit as its change callback, so every task edit
 			// rewrites the whole visit record. If the configuration is missing, comment entry
 			// stays enabled and up to 100 note characters are shown.
-			TasksListView.ItemsSource = this.evvVisit.Tasks.Select(s => new EvvTaskBindable(s, SaveChangeToEvvVisit, this.appSettings?.PersistedSettings?.CurrentEvvConfiguration?.IsVistTaskCommentEntryDisabled ?? false, this.appSettings?.PersistedSettings?.CurrentEvvConfiguration?.MaximumTaskNoteCharactersToDisplay ?? 100));
+			TasksListView.ItemsSource = this.evvVisit.Tasks.Select(CreateTaskBindable).ToList();
 			ActualVisitTimeLabel.Text = this.evvVisit?.ClockInDetails?.UserDocumentedDate?.ToDateTimeOffsetFromSdkString()?.ToString("M/d/yyy h:mm tt");
 			Comments = this.evvVisit.Comments;
 			ClientNameLabel.Text = this.mobileAppointmentBindable.ClientName;
@@ -88,17 +88,7 @@ namespace Brirevia.Evv.Pages
 			// The callback's return value decides whether the timer repeats. Once OnDisappearing
 			// clears isTimerEnabled, the next tick returns false and the timer stops for good.
 			// Reappearing does not restart it, because the timer is only started here.
-			Device.StartTimer(TimeSpan.FromSeconds(0.5), () =>
-			{
-				if (this.isTimerEnabled)
-				{
-					// Device.StartTimer may run its callback off the UI thread, so the label
-					// update is posted to the main thread.
-					Device.BeginInvokeOnMainThread(this.UpdateVisitDuration);
-				}
-
-				return this.isTimerEnabled;
-			});
+			Device.StartTimer(TimeSpan.FromSeconds(0.5), OnVisitTimerTick);
 		}
 
 		/// <summary>

@@ -1,10 +1,5 @@
 using FormsControls.Base;
-using Brirevia.Evv.Common;
-using Brirevia.Evv.Models;
 using Brirevia.Evv.Services;
-using Brirevia.Evv.Translations;
-using Brirevia.Evv.ViewModels;
-using Brirevia.Evv.ViewModels.VisitDetails;
 using Brirevia.Evv.Visuals;
 using Brirevia.Essentials;
 using Syncfusion.XForms.ComboBox;
@@ -14,9 +9,18 @@ using Xamarin.Forms.Xaml;
 
 namespace Brirevia.Evv.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class VisitTaskExceptionReasonPage : AnimationPage
     {
+        private Label NameLabel;
+        private SfComboBox ReasonCodesComboBox;
+        private StackLayout ActionCodesLayout;
+        private SfComboBox ActionCodesComboBox;
+        private Label CommentMinimumLengthLabel;
+        private BoxView FillerBoxView;
+        private NorrovioEditor CommentsEditor;
+        private Syncfusion.XForms.Buttons.SfButton CancelButton;
+        private Syncfusion.XForms.Buttons.SfButton SaveButton;
+
         /// <summary>
         /// Builds the page in code: eight grid rows, with row 5 ("*") taking leftover height for
         /// comments; other rows size to content or fixed 60.
@@ -29,7 +33,7 @@ namespace Brirevia.Evv.Pages
 
             var layoutGrid = new Grid();
 
-            layoutGrid.SetValue(Layout.PaddingProperty, new Thickness(0));
+            layoutGrid.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
             layoutGrid.SetDynamicResource(BackgroundColorProperty, "AppBackgroundColor");
             layoutGrid.SetValue(Grid.RowSpacingProperty, 0d);
 
@@ -138,50 +142,7 @@ namespace Brirevia.Evv.Pages
                 TextSize = 16d,
                 VerticalOptions = LayoutOptions.Center,
 
-                ItemTemplate = new DataTemplate(() => 
-                {
-                    var innerLayout = new StackLayout
-                    {
-                        Margin = new Thickness(0),
-                        Padding = new Thickness(0),
-                        Orientation = StackOrientation.Horizontal,
-                        Spacing = 0d,
-                    };
-
-                    var innerReasonCodeBorder = new Syncfusion.XForms.Border.SfBorder
-                    {
-                        Style = (Style)Application.Current.Resources["AppControlBorderStyle"],
-                        Margin = new Thickness(7, 5),
-                    };
-
-                    var ActionCodesComboBox = new SfComboBox
-                    {
-                        DataSource = this.ActionCodes,
-                        AutomationId = "ActionCodesComboBox",
-                        BackgroundColor = (Color)Application.Current.Resources["AppBackgroundColor"],
-                        FontFamily = (OnPlatform<string>)Application.Current.Resources["AppMediumFontFamily"],
-                        TextColor = (Color)Application.Current.Resources["AppTextColor"],
-                        TextSize = 16d,
-                        VerticalOptions = LayoutOptions.Center,
-                        ShowBorder = false,
-                        DisplayMemberPath = "DisplayName",
-                        BindingContext = this,
-                        ItemTemplate = new DataTemplate(() =>
-                        {
-                            var label2 = new Label() { TextColor = Color.Black,HorizontalOptions = LayoutOptions.CenterAndExpand };
-                            label2.SetBinding(Label.TextProperty, new Binding("DisplayName"));
-
-                            return label2;
-                        })
-
-                    };
-
-                    ActionCodesComboBox.SetBinding(SfComboBox.SelectedItemProperty, new Binding("ActionCode", mode:BindingMode.TwoWay));
-                    innerReasonCodeBorder.Content = ActionCodesComboBox;
-                    innerLayout.Children.Add(innerReasonCodeBorder);
-
-                    return innerLayout;
-                }),
+                ItemTemplate = new DataTemplate(new ReasonItemTemplate().LoadDataTemplate),
             };
 
             reasonCodesComboBox.SetDynamicResource(BackgroundColorProperty, "AppBackgroundColor");

@@ -16,6 +16,8 @@ namespace Brirevia.Evv.Pages
     {
 		public Essentials.CareFabric.Cdm.Entities.CodedEntry ActionCode => ActionCodesComboBox.SelectedItem as Essentials.CareFabric.Cdm.Entities.CodedEntry;
 
+		public static readonly BindableProperty CommentsProperty = BindableProperty.Create(nameof(Comments), typeof(string), typeof(VisitTaskExceptionReasonPage), null, BindingMode.TwoWay);
+
 		public string Comments
 		{
 			get => (string)GetValue(CommentsProperty);

@@ -3,7 +3,6 @@ using Brirevia.Essentials.CareFabric.Cdm.Entities;
 using Brirevia.Essentials.CareFabric.Sdk.Rigging;
 using Brirevia.Essentials.Interfaces;
 using Brirevia.Essentials.Rigging;
-using Brirevia.Evv.Cloud.Cdm.Models;
 using Brirevia.Evv.Enumerations;
 using Brirevia.Evv.Visuals;
 using System;

@@ -80,9 +80,9 @@ namespace Brirevia.Evv.Pages
                 {
                     CreatedDateTime = DateTimeOffset.Now,
                     Description = $"{mobileAppointmentBindable.ClientName}" +
-                        $"{Environment.NewLine}{mobileAppointmentBindable.ServiceDescription}" +
-                        $"{Environment.NewLine}{mobileAppointmentBindable.StartDate:d}" +
-                        $"{Environment.NewLine}{mobileAppointmentBindable.AppointmentTimeRange}",
+                        $"{System.Environment.NewLine}{mobileAppointmentBindable.ServiceDescription}" +
+                        $"{System.Environment.NewLine}{mobileAppointmentBindable.StartDate:d}" +
+                        $"{System.Environment.NewLine}{mobileAppointmentBindable.AppointmentTimeRange}",
                     MessageID = Guid.NewGuid(),
                     MessageType = MessageType.PayloadType,
                     MessageName = "DocumentEvvVisits",

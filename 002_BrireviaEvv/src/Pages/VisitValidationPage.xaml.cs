@@ -60,7 +60,7 @@ namespace Brirevia.Evv.Pages
             }
             this.InitializeComponent();
             this.startTime = DateTime.Now;
-            this.SetupScreen();
+            this.InitializeValidations();
         }
 
         protected override bool OnBackButtonPressed()

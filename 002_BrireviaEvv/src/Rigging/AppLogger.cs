@@ -36,7 +36,7 @@ namespace Brirevia.Evv.Rigging
 				// Brirevia flag; with no parameters an empty dictionary is used.
 				var logParameters = appLogEntry.LogParameters?.Count > 0
 					? appLogEntry.LogParameters
-						.Where(w => (appLogEntry.Target & w.LogTarget & AppLogTargetType.Brirevia) == AppLogTargetType.Brirevia)
+						.Where(w => (appLogEntry.Target & w.LogTarget & LogTarget.Brirevia) == LogTarget.Brirevia)
 						.ToDictionary(x => x.Key, x => x.Value)
 					: new Dictionary<string, string>();
 

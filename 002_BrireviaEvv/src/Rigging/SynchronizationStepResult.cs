@@ -12,9 +12,9 @@ namespace Brirevia.Evv.Rigging
 		}
 
 		/// <summary>
-		/// All four values are required; the empty constructor exists for deserialization.
+		/// The error message may be left out for a step that has none; the empty constructor exists for deserialization.
 		/// </summary>
-		public SynchronizationStepResult(string name, TimeSpan processTimeSpan, bool wasSuccessful, string errorMessage)
+		public SynchronizationStepResult(string name, TimeSpan processTimeSpan, bool wasSuccessful, string errorMessage = null)
 		{
 			Name = name;
 			ProcessTimeSpan = processTimeSpan;

@@ -14,7 +14,7 @@ namespace Brirevia.Evv.Services
     using Brirevia.Essentials.Rigging;
     using Brirevia.Essentials.Xam.OAuth.Interfaces;
     using Brirevia.Evv.Rigging;
-    using Brirevia.Evv.Rigging.AppInfrastructure;
+    using static Brirevia.Evv.Rigging.AppInfrastructure;
     using Brirevia.StewardSender.Rigging;
     using Xamarin.Essentials;
 
@@ -442,7 +442,7 @@ namespace Brirevia.Evv.Services
                 postman.PostmanSettings.AccessToken = oAuthService.AccessToken;
                 // The instance ID is built as "scope/app name:staff member ID". It therefore
                 // changes whenever the scope or the current staff member changes.
-                postman.PostmanSettings.InstanceID = $"{appSettings.PersistedSettings.Scope}/{AppConstants.SdkInstanceAppName}:{appSettings.PersistedSettings.CurrentStaffMemberID}";
+                postman.PostmanSettings.InstanceID = $"{appSettings.PersistedSettings.Scope}/{AppInfrastructure.SdkInstanceAppName}:{appSettings.PersistedSettings.CurrentStaffMemberID}";
                 postman.PostmanSettings.ScopeID = appSettings.PersistedSettings.Scope;
                 // The proxy URL comes from the environment currently selected in app settings, so
                 // messages go to whichever environment was chosen after scope validation.
@@ -455,15 +455,15 @@ namespace Brirevia.Evv.Services
             {
                 appLogger.Log(
                     ex,
-                    parameters: new[]
+                    logParameters: new[]
                     {
-                        new LogParameter(nameof(Enums.LogParameterName.ExceptionCategory), nameof(Enums.ExceptionCategory.CareFabric), LogTarget.DataStore),
-                        new LogParameter(nameof(Enums.LogParameterName.LogEventName), "SendToStewardServiceAsync", LogTarget.DataStore),
-                        new LogParameter(nameof(Enums.LogParameterName.Method), $"RemoteDataService.{nameof(SendToStewardServiceAsync)}", LogTarget.DataStore),
-                        new LogParameter(nameof(Enums.LogParameterName.Message), messageName, LogTarget.DataStore),
+                        new LogParameter(ParameterNames.ExceptionCategory, "CareFabric", LogTarget.DataStore),
+                        new LogParameter(ParameterNames.LogEventName, "SendToStewardServiceAsync", LogTarget.DataStore),
+                        new LogParameter(ParameterNames.Method, $"RemoteDataService.{nameof(SendToStewardServiceAsync)}", LogTarget.DataStore),
+                        new LogParameter(ParameterNames.Message, messageName, LogTarget.DataStore),
                     },
-                    sourceLevels: LogTarget.DataStore,
-                    enabledLevels: LogTarget.DataStore);
+                    logTarget: LogTarget.DataStore,
+                    appAndDeviceInfoLogTarget: LogTarget.DataStore);
 
                 // Exceptions raised while sending are logged and turned into a Failure response,
                 // so no query method throws for transport errors. The response has no Value, and

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Couchbase.Lite;
-using Brirevia.Essentials.Exceptions;
 using Brirevia.Essentials.CouchbaseLite.Rigging;
 using Brirevia.Essentials.Interfaces;
 using Brirevia.Essentials.Rigging;
@@ -11,7 +10,6 @@ using Brirevia.Essentials.CouchbaseLite.Interfaces;
 using Brirevia.Evv.Enumerations;
 using Brirevia.Evv.Interfaces;
 using Brirevia.Evv.Rigging;
-using Brirevia.Essentials.CareFabric.Cdm.Interfaces;
 using Xamarin.Essentials;
 
 namespace Brirevia.Evv.Services

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Brirevia.Essentials.CareFabric.Cdm.Entities;
 using Brirevia.Essentials.Enumerations;
-using Brirevia.Essentials.Exceptions;
 using Brirevia.Essentials.Interfaces;
-using Brirevia.Essentials.Optional;
 using Brirevia.Essentials.Rigging;
 using Brirevia.Evv.Interfaces;
 using Brirevia.Evv.Rigging;
@@ -108,7 +106,7 @@ namespace Brirevia.Evv.Services
         /// </summary>
         /// <param name="appointmentIDs">The List of appointment IDs to use in the request</param>
         /// <returns>A list of applicable EVV appointment validation criteria</returns>
-        public async Task<IResponse<(List<EvvAppointmentDetails> appointmentDetails, List<EvvValidationCriteria> validationErrorCriteria)>> ListEvvValidationCriteriaAsync(List<CareFabricID> appointmentIDs)
+        public async Task<IResponse<(List<EvvAppointmentDetails> evvAppointmentDetails, List<EvvValidationCriteria> evvValidationCriteria)>> ListEvvValidationCriteriaAsync(List<CareFabricID> appointmentIDs)
         {
             // Call either live or test server and return the response
             if(appSettings.AppMode == AppMode.Demo) return await demoRemoteDataService.ListEvvValidationCriteriaAsync(appointmentIDs);

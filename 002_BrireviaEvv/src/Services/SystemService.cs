@@ -5,7 +5,6 @@ using Brirevia.Evv.Enumerations;
 using Brirevia.Evv.Interfaces;
 using Brirevia.Evv.Pages;
 using Brirevia.Evv.Rigging;
-using Brirevia.Evv.Rigging.Proxies;
 using Brirevia.Essentials.Xam.Events;
 using Brirevia.Essentials.Xam.OAuth.Interfaces;
 using System;
@@ -268,7 +267,7 @@ namespace Brirevia.Evv.Services
 
                                             // Log success or error.
                                             appLogger.Log("QueuedMessagesTransmitted", didRunSuccessfully ? "Successful" : "Unsuccessful",
-                                                otherLogParameters: new[]
+                                                logParameters: new[]
                                                 {
                                                     new LogParameter("DurationInSeconds", (DateTime.Now - startTime).TotalSeconds.ToString("F2"), LogTarget.Proxy),
                                                     new LogParameter("Method", "SystemService.SubmitCareFabricMessagesAsync", LogTarget.Proxy)
@@ -279,7 +278,7 @@ namespace Brirevia.Evv.Services
                                 catch (Exception exception)
                                 {
                                     appLogger.Log(exception,
-                                        otherLogParameters: new[]
+                                        logParameters: new[]
                                         {
                                             new LogParameter("DurationInSeconds", (DateTime.Now - startTime).TotalSeconds.ToString("F2"), LogTarget.Proxy),
                                             new LogParameter("ExceptionCategory", "Proxy", LogTarget.Error),
@@ -326,7 +325,7 @@ namespace Brirevia.Evv.Services
                 // Log session end.
                 if (appSettings.UserLoggedInStarted != null)
                 {
-                    appLogger.Log("AppInUseWhileUserLoggedIn", "OnForceLogout", otherLogParameters: new[]
+                    appLogger.Log("AppInUseWhileUserLoggedIn", "OnForceLogout", logParameters: new[]
                             {
                                 new LogParameter("DurationInSeconds", (DateTimeOffset.Now - appSettings.UserLoggedInStarted.Value).TotalSeconds.ToString("F2"), LogTarget.Proxy)
                             });
@@ -376,7 +375,7 @@ namespace Brirevia.Evv.Services
                 logParameters.AddRange(args.LogParameters);
             }
 
-            appLogger.Log("View" + args.PageName, args.Description, otherLogParameters: logParameters.ToArray());
+            appLogger.Log("View" + args.PageName, args.Description, logParameters: logParameters.ToArray());
         }
 
         async void OnRefreshAccessTokenIfExpired(object obj)
@@ -409,7 +408,7 @@ namespace Brirevia.Evv.Services
                 catch (Exception exception)
                 {
                     appLogger.Log(exception,
-                        otherLogParameters: new[]
+                        logParameters: new[]
                         {
                             new LogParameter("ExceptionCategory", "oAuth", LogTarget.Error),
                             new LogParameter("Method", "SystemService.OnRefreshAccessTokenIfExpired", LogTarget.Proxy)

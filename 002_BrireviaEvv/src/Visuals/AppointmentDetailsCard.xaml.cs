@@ -1,5 +1,4 @@
 using Brirevia.Evv.Bindables;
-using Brirevia.Evv.ViewModels;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
 
@@ -10,6 +9,10 @@ namespace Brirevia.Evv.Visuals
         public AppointmentDetailsCard()
         {
             this.InitializeComponent();
+
+            // The shared templates are the resources OnBindingContextChanged builds the additional details from.
+            this.Resources["AdditionalDetailsGroupHeaderDataTemplate"] = AdditionalDetailsGroupHeaderTemplate;
+            this.Resources["AdditionalDetailsItemDataTemplate"] = AdditionalDetailsItemTemplate;
         }
 
 

@@ -1,13 +1,13 @@
 using System;
 using System.Threading.Tasks;
 using Brirevia.Essentials.Enumerations;
-using Brirevia.Essentials.Extensions;
 using Brirevia.Essentials.Interfaces;
 using Brirevia.Essentials.Rigging;
 using Syncfusion.XForms.Pickers;
 using Syncfusion.XForms.PopupLayout;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using DateChangedEventArgs = Syncfusion.XForms.Pickers.DateChangedEventArgs;
 
 namespace Brirevia.Evv.Visuals
 {

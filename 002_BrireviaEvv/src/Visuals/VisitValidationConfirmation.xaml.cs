@@ -180,7 +180,7 @@ namespace Brirevia.Evv.Visuals
                 parentValues = new object[] { flyoutContentTemplate, flyoutPopupView, this },
                 root = this
             };
-            ((global::Xamarin.Forms.Internals.IDataTemplate) flyoutContentTemplate).LoadTemplate = templateLoader.LoadDataTemplate;
+            ((global::Xamarin.Forms.Internals.IDataTemplate) flyoutContentTemplate).LoadTemplate = templateLoader.root.LoadDataTemplate;
             flyoutPopupView.SetValue(global::Syncfusion.XForms.PopupLayout.PopupView.ContentTemplateProperty,
                 flyoutContentTemplate);
             SetValue(global::Syncfusion.XForms.PopupLayout.SfPopupLayout.PopupViewProperty,

@@ -14,5 +14,15 @@ namespace Brirevia.Essentials.CareFabric.Cdm.Entities
         /// Gets or sets the ID of the validation criteria that apply.
         /// </summary>
         public CareFabricID EvvValidationCriteriaID { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether the visit may not be started.
+        /// </summary>
+        public bool DoStopVisitFromStarting { get; set; }
+
+        /// <summary>
+        /// Gets or sets why the visit may not be started.
+        /// </summary>
+        public string DoStopVisitFromStartingReason { get; set; }
     }
 }
