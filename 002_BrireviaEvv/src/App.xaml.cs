@@ -233,7 +233,7 @@ namespace Brirevia.Evv
 
         private async void CloseAllDatabases(IAppLogger appLogger)
         {
-            var localDataService = AppInfrastructure.Container.GetInstance<LocalDataService>();
+            var localDataService = (LocalDataService)AppInfrastructure.Container.GetInstance<Interfaces.ILocalDataService>();
             await this.CloseDatabase(appLogger, localDataService, Enumerations.DataSourceType.App);
             await this.CloseDatabase(appLogger, localDataService, Enumerations.DataSourceType.Messages);
             await this.CloseDatabase(appLogger, localDataService, Enumerations.DataSourceType.System);

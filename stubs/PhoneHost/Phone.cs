@@ -118,9 +118,23 @@ namespace PhoneHost
         /// Types <paramref name="text"/> into the field named <paramref name="target"/> in place of its text, then presses
         /// the keyboard's done key; a picker selects the item that reads <paramref name="text"/>.
         /// </summary>
-        public void Type(string target, string text) => Touch(() =>
+        public void Type(string target, string text)
+        {
+            // The field takes focus (the keyboard opens) and the app settles before the first key, as with a user.
+            Do(() =>
+            {
+                if (OpenAlert() == null && Find(target) is InputView field)
+                    SetFocus(field, true);
+            });
+            Touch(() => TypeKeys(target, text));
+        }
+
+        private void TypeKeys(string target, string text)
         {
             var element = Find(target);
+            // A control built around a text field (a date or time picker) takes the typing in that field.
+            if (!(element is InputView) && !(element is Picker) && element.GetType().GetProperty("Text", typeof(string)) == null)
+                element = ((IElementController)element).LogicalChildren.OfType<InputView>().FirstOrDefault() ?? element;
             switch (element)
             {
                 case InputView input:
@@ -144,7 +158,7 @@ namespace PhoneHost
                     property.SetValue(element, text);
                     break;
             }
-        });
+        }
 
         /// <summary>
         /// Presses the back button: it closes an open alert, or goes to the top page; when no page handles it the app goes
@@ -335,18 +349,20 @@ namespace PhoneHost
                 var recognizers = (element as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().Where(r => r.NumberOfTapsRequired == taps).ToList();
                 var items = Screen.ItemsOf(element);
                 var row = items == null ? -1 : items.IndexOf(path.LastOrDefault(p => items.Contains(p.BindingContext))?.BindingContext);
-                if (recognizers?.Count > 0)
+                // A button takes its own taps on a phone; a tap recognizer on it only keeps the tap from its parents.
+                var clicked = taps == 1 ? element.GetType().GetMethod("SendClicked", System.Type.EmptyTypes) : null;
+                if (element is Button button && taps == 1)
+                    button.SendClicked();
+                else if (clicked != null)
+                    clicked.Invoke(element, null);
+                else if (recognizers?.Count > 0)
                     recognizers.ForEach(r => r.SendTapped((View)element));
                 else if (taps > 1)
                     continue;
-                else if (element is Button button)
-                    button.SendClicked();
                 else if (element is Switch toggle)
                     toggle.IsToggled = !toggle.IsToggled;
                 else if (element is CheckBox box)
                     box.IsChecked = !box.IsChecked;
-                else if (element.GetType().GetMethod("SendClicked", System.Type.EmptyTypes) is var clicked && clicked != null)
-                    clicked.Invoke(element, null);
                 else if (row >= 0 && element.GetType().GetMethod("SendItemTapped", new[] { typeof(int) }) is var itemTapped && itemTapped != null)
                     itemTapped.Invoke(element, new object[] { row });
                 else if (row >= 0 && element is SelectableItemsView list && list.SelectionMode == SelectionMode.Single)

@@ -241,6 +241,7 @@ namespace Brirevia.Evv.Pages
 
         private async void OnQueuedMessagesTransmitted(object obj)
         {
+            await RefreshAppointmentListAsync();
         }
 
         private async void PendingSubmissionsButtonTapped(object sender, EventArgs e)

@@ -109,7 +109,7 @@ namespace Brirevia.Evv.Pages
                 systemService.SetListenForConnectivityChanges(true);
                 // The remote fetch runs only when this condition holds. Otherwise the code skips
                 // to the stored-values path at the end of the try block.
-                if (Connectivity.NetworkAccess == NetworkAccess.Internet || appSettings.AppMode.Equals(AppMode.Production))
+                if (Connectivity.NetworkAccess == NetworkAccess.Internet || appSettings.AppMode.Equals(AppMode.Demo))
                 {
                     // Get the StaffMember data for this user.
                     var staffMemberID = new Essentials.CareFabric.Cdm.Entities.CareFabricID(null, appSettings.PersistedSettings.CurrentStaffMemberID, appSettings.PersistedSettings.Scope);
@@ -242,7 +242,7 @@ namespace Brirevia.Evv.Pages
 
                 // We are using the stored configuration values, so restart the auto-logout count down.
                 MessagingCenter.Send<object>(this, "StartAutoLogoutTimer");
-                // Offline and outside Production, the login succeeds using whatever configuration
+                // Offline and outside demo mode, the login succeeds using whatever configuration
                 // was stored before.
                 return new Response<object>
                 {

@@ -97,9 +97,11 @@ namespace Brirevia.Evv.Pages
                     {
                         evvVisit.ExtendedAttributes = new List<IdTypeValuePair>();
                     }
-                    // Appends on every successful tap, so repeated clock-out attempts add
-                    // duplicate WorkFlowStep entries.
+                    // The step replaces any earlier one and is saved with the clock-out details, so a
+                    // visit resumed from the appointment list opens at clock-out.
+                    evvVisit.ExtendedAttributes.RemoveAll(a => a.ID == "WorkFlowStep");
                     evvVisit.ExtendedAttributes.Add(new IdTypeValuePair { ID = "WorkFlowStep", Value = "ClockOut" });
+                    await SaveVisit();
                 }
 
                 await Navigation.PushAsync(new VisitClockOutPage(mobileAppointmentBindable, evvVisit) { PageAnimation = new SlidePageAnimation() { Duration = AnimationDuration.Medium, Subtype = AnimationSubtype.FromBottom, Type = AnimationType.Slide } });

@@ -185,6 +185,7 @@ namespace Brirevia.Evv.Pages
             var actionCodesComboBox = new SfComboBox
             {
                 AutomationId = "ActionCodesComboBox",
+                DisplayMemberPath = "DisplayName",
                 TextSize = 16d,
                 VerticalOptions = LayoutOptions.Center,
                 ShowBorder = false,

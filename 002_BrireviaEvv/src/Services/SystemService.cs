@@ -204,6 +204,8 @@ namespace Brirevia.Evv.Services
                                             // messages are never sent ahead of an earlier failure.
                                             foreach (var careFabricMessage in queuedMessagesResponse.Value.OrderBy(o => o.CreatedDateTime)) // Send all pending messages.
                                             {
+                                                didRunSuccessfully = false;
+
                                                 // Run on a separate thread.
                                                 await Task.Run(async () =>
                                                 {
@@ -263,7 +265,7 @@ namespace Brirevia.Evv.Services
                                             }
 
                                             // Send when done with the batch, rather than for each individual message.
-                                            MessagingCenter.Send<SystemService>(this, "QueuedMessagesTransmitted");
+                                            MessagingCenter.Send<object>(this, "QueuedMessagesTransmitted");
 
                                             // Log success or error.
                                             appLogger.Log("QueuedMessagesTransmitted", didRunSuccessfully ? "Successful" : "Unsuccessful",
@@ -390,10 +392,11 @@ namespace Brirevia.Evv.Services
                     {
                         if (appSettings.AppMode.Equals(AppMode.Online))
                         {
-                            // A refresh is attempted only when the refresh token is reported
-                            // expired and one is present. The new refresh token is persisted, or
-                            // an empty string if the service returns null.
-                            if (oAuthService.HasRefreshTokenExpired())
+                            // A refresh is attempted only when the access token has expired
+                            // while the refresh token, which must be present, has not. The new
+                            // refresh token is persisted, or an empty string if the service
+                            // returns null.
+                            if (oAuthService.HasAccessTokenExpired() && !oAuthService.HasRefreshTokenExpired())
                             {
                                 if (!string.IsNullOrWhiteSpace(oAuthService.RefreshToken))
                                 {

@@ -24,10 +24,5 @@ namespace Brirevia.Essentials.Enumerations
         /// The same as <see cref="Live"/>: connected to the remote services.
         /// </summary>
         Remote = Live,
-
-        /// <summary>
-        /// The same as <see cref="Live"/>: connected to the production services.
-        /// </summary>
-        Production = Live,
     }
 }
