@@ -85,9 +85,11 @@ public sealed class EvvApp : IDisposable
     public void LoginDemo()
     {
         WaitForLogin();
+        Phone.WaitForText("ValidateScopeButton", Timeout);
         Phone.DoubleTap("AppLogoImage");
         Phone.Type("ScopeEntry", "Brirevia:DEMO");
         Phone.Tap("ValidateScopeButton");
+        Wait(() => Phone.OnMainThread(() => ((VisualElement)Phone.TopPage.FindByName("LoginButton")).IsEnabled), "the Login button to enable");
         Phone.Tap("LoginButton");
         Phone.WaitFor<SyncPage>(Timeout);
     }
@@ -99,6 +101,7 @@ public sealed class EvvApp : IDisposable
     public Page LoginLive(string scope = "Brirevia:AGENCY", string pin = "1234")
     {
         WaitForLogin();
+        Phone.WaitForText("ValidateScopeButton", Timeout);
         Phone.Type("ScopeEntry", scope);
         Phone.Tap("ValidateScopeButton");
         Wait(() => Phone.OnMainThread(() => ((VisualElement)Phone.TopPage.FindByName("LoginButton")).IsEnabled), "the Login button to enable");
@@ -166,6 +169,7 @@ public sealed class EvvApp : IDisposable
         typeof(Connectivity).GetField(nameof(Connectivity.ConnectivityChanged), BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 
         var phone = new Phone(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Brirevia.Evv"));
+        phone.SettleTime = TimeSpan.FromMilliseconds(150);
         phone.Install("Caregiver", "com.brirevia.evv", "1.0.0", "1");
         AppInfrastructure.Container.RegisterSingleton<IImageUtils, Start.ImageUtils>();
         phone.Start(() => new App());
