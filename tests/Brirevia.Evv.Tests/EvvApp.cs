@@ -124,6 +124,49 @@ public sealed class EvvApp : IDisposable
     }
 
     /// <summary>
+    /// A new app signed in to demo mode and synced, on the appointments page.
+    /// </summary>
+    public static EvvApp SignedIn()
+    {
+        var app = new EvvApp();
+        app.LoginDemo();
+        app.Sync();
+        return app;
+    }
+
+    /// <summary>
+    /// Clocks in to the first appointment <paramref name="daysBack"/> days ago, the one of <paramref name="hours"/>, at
+    /// <paramref name="time"/> of that day (yesterday's 9:00 appointment by default).
+    /// </summary>
+    public void StartVisit(int daysBack = 1, string hours = "9:00 AM - 10:00 AM", string time = "09:05")
+    {
+        for (var day = 0; day < daysBack; day++)
+            Phone.Tap("PreviousDayButton");
+        Phone.WaitForText(hours, Timeout);
+        Phone.Tap("ClockInButton");
+        Phone.WaitFor<VisitClockInPage>(Timeout);
+        Pick("ActualVisitTimeButton", time);
+        Phone.Tap("StartVisitButton");
+        Phone.WaitFor<VisitInProgressPage>(Timeout);
+    }
+
+    /// <summary>
+    /// Opens the date/time picker with <paramref name="button"/> and selects <paramref name="time"/> on the day it shows.
+    /// </summary>
+    public void Pick(string button, string time)
+    {
+        Phone.Tap(button);
+        Phone.Type("TheTimePicker", time);
+        Phone.Tap("Select");
+    }
+
+    /// <summary>
+    /// The commands the servers stand-in has kept in this test, one JSON line each.
+    /// </summary>
+    public static IEnumerable<string> ServerCommands() =>
+        Directory.GetFiles(ServersState, "steward-*.jsonl").SelectMany(File.ReadAllLines);
+
+    /// <summary>
     /// Waits until <paramref name="condition"/> holds.
     /// </summary>
     public static void Wait(Func<bool> condition, string what, TimeSpan? timeout = null)

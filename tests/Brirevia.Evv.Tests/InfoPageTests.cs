@@ -57,9 +57,7 @@ public class InfoPageTests
     [Fact]
     public void SystemDetailsShowTheEnvironmentAndCopyIt_LicencesOpenTheirText_PrivacyPolicyOpensInTheBrowser()
     {
-        using var app = new EvvApp();
-        app.LoginDemo();
-        app.Sync();
+        using var app = EvvApp.SignedIn();
         var copied = Printed(() => Open(app, "SystemDetailsButton"));
         app.Phone.WaitFor<SystemDetailsPage>(EvvApp.Timeout);
         Assert.Contains("\"Brirevia:DEMO\"", app.Phone.Show());

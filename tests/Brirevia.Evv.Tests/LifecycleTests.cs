@@ -17,7 +17,7 @@ public class LifecycleTests
     [Fact]
     public void DrawerLogoutAsksThenReturnsToLogin()
     {
-        using var app = SignedIn();
+        using var app = EvvApp.SignedIn();
         app.Phone.Tap("MenuButton");
         app.Phone.Tap("LogoutButton");
         app.Phone.Tap("No");
@@ -33,7 +33,7 @@ public class LifecycleTests
     [Fact]
     public void IdleForTheConfiguredMinutesLogsOut_ATouchRestartsTheClock()
     {
-        using var app = SignedIn();
+        using var app = EvvApp.SignedIn();
         var minutes = EvvApp.Get<IAppSettings>().PersistedSettings.CurrentEvvConfiguration.AutoLogoutInMinutes;
 
         // The last touch five seconds short of the limit: a touch now restarts the idle clock.
@@ -51,7 +51,7 @@ public class LifecycleTests
     [InlineData(5, false)]
     public void ResumeAfterMoreThanTheConfiguredMinutesLogsOut(int secondsShortOfTheLimit, bool timesOut)
     {
-        using var app = SignedIn();
+        using var app = EvvApp.SignedIn();
         var settings = EvvApp.Get<IAppSettings>();
         app.Phone.Sleep();
 
@@ -74,7 +74,7 @@ public class LifecycleTests
     [Fact]
     public async Task SleepSavesSettingsAndClosesTheStores_WhichWorkAgainAfterResume()
     {
-        using var app = SignedIn();
+        using var app = EvvApp.SignedIn();
         var store = EvvApp.Get<ILocalDataService>();
         app.Phone.Sleep();
 
@@ -110,15 +110,7 @@ public class LifecycleTests
         EvvApp.Wait(() => !oAuth.HasAccessTokenExpired(), "the access token to be refreshed", TimeSpan.FromSeconds(45));
         app.Phone.Network(false);
         app.Phone.Network(true);
-        EvvApp.Wait(() => Directory.GetFiles(EvvApp.ServersState, "steward-*.jsonl").Any(f => File.ReadAllText(f).Contains("StartEvvVisit")), "StartEvvVisit at the server");
-    }
-
-    private static EvvApp SignedIn()
-    {
-        var app = new EvvApp();
-        app.LoginDemo();
-        app.Sync();
-        return app;
+        EvvApp.Wait(() => EvvApp.ServerCommands().Any(c => c.Contains("StartEvvVisit")), "StartEvvVisit at the server");
     }
 
     private static void LastTouch(DateTime time) =>

@@ -13,9 +13,7 @@ public class LoggingTests
         Console.SetOut(output);
         try
         {
-            using var app = new EvvApp();
-            app.LoginDemo();
-            app.Sync();
+            using var app = EvvApp.SignedIn();
 
             Assert.Contains("[ViewSyncPage] Successful", output.ToString());
             Assert.Contains("\tEvent\tViewSyncPage", File.ReadAllText(Path.Combine(app.DataFolder, "appcenter.log")));

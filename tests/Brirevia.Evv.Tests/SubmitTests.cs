@@ -26,9 +26,7 @@ public class SubmitTests
     [Fact]
     public void ReasonsAreKeptOnTheVisit_WhichSubmitQueuesAsDocumentEvvVisits()
     {
-        using var app = new EvvApp();
-        app.LoginDemo();
-        app.Sync();
+        using var app = EvvApp.SignedIn();
         ReachValidation(app);
         GiveEveryReason(app);
         app.Phone.Tap("SubmitVisitButton");
@@ -66,7 +64,7 @@ public class SubmitTests
         Assert.Contains(Submitted, app.Phone.Show());
 
         app.Phone.Network(true);
-        EvvApp.Wait(() => ServerCommands().Any(c => c.Contains("\"DocumentEvvVisits\"") && c.Contains(AppointmentID) && c.Contains("TRAFFIC")), "DocumentEvvVisits at the server");
+        EvvApp.Wait(() => EvvApp.ServerCommands().Any(c => c.Contains("\"DocumentEvvVisits\"") && c.Contains(AppointmentID) && c.Contains("TRAFFIC")), "DocumentEvvVisits at the server");
         app.Phone.WaitForText(Transmitted, EvvApp.Timeout);
         Assert.Empty(Queued());
         var sent = Store.GetAllAsync<CareFabricMessage>(DataSourceType.Messages, "Messages.Submitted").Result.Value.Single(m => m.MessageName == "DocumentEvvVisits");
@@ -77,9 +75,7 @@ public class SubmitTests
     [Fact]
     public void SubmitStaysDisabledUntilEveryEnforcedExceptionHasAReason()
     {
-        using var app = new EvvApp();
-        app.LoginDemo();
-        app.Sync();
+        using var app = EvvApp.SignedIn();
         ReachValidation(app);
         GiveReason(app, "Time Rule: Documented = 9:20 AM", "Time corrected");
         GiveReason(app, "Time Rule: Documented = 10:00 AM", "Time corrected");
@@ -116,7 +112,7 @@ public class SubmitTests
         var queued = Queued().OrderBy(m => m.CreatedDateTime).ToList();
         Assert.Equal(ExecutionStatus.MessageRejected, queued[0].LastTransmittedStatus);
         Assert.Null(queued[1].LastTransmittedDateTime);
-        Assert.DoesNotContain(ServerCommands(), c => c.Contains("APT-3002"));
+        Assert.DoesNotContain(EvvApp.ServerCommands(), c => c.Contains("APT-3002"));
     }
 
     private static ILocalDataService Store => EvvApp.Get<ILocalDataService>();
@@ -130,15 +126,10 @@ public class SubmitTests
     /// </summary>
     private static void ReachValidation(EvvApp app)
     {
-        app.Phone.Tap("PreviousDayButton");
-        app.Phone.Tap("ClockInButton");
-        app.Phone.WaitFor<VisitClockInPage>(EvvApp.Timeout);
-        Pick(app, "ActualVisitTimeButton", "09:20");
-        app.Phone.Tap("StartVisitButton");
-        app.Phone.WaitFor<VisitInProgressPage>(EvvApp.Timeout);
+        app.StartVisit(time: "09:20");
         app.Phone.Tap("ClockOutButton");
         app.Phone.WaitFor<VisitClockOutPage>(EvvApp.Timeout);
-        Pick(app, "ActualVisitEndTimeButton", "10:00");
+        app.Pick("ActualVisitEndTimeButton", "10:00");
         app.Phone.Tap("CompleteButton");
         app.Phone.Tap("Confirm");
         app.Phone.WaitFor<VisitValidationPage>(EvvApp.Timeout);
@@ -176,13 +167,6 @@ public class SubmitTests
 
     private static bool SubmitEnabled(EvvApp app) => Regex.IsMatch(app.Phone.Show(), "SubmitVisitButton: \"Submit\"$", RegexOptions.Multiline);
 
-    private static void Pick(EvvApp app, string button, string time)
-    {
-        app.Phone.Tap(button);
-        app.Phone.Type("TheTimePicker", time);
-        app.Phone.Tap("Select");
-    }
-
     /// <summary>
     /// Queues an UndoEvvVisit of <paramref name="appointmentID"/> as the in-progress page queues one.
     /// </summary>
@@ -196,7 +180,4 @@ public class SubmitTests
     }
 
     private static List<CareFabricMessage> Queued() => Store.GetAllAsync<CareFabricMessage>(DataSourceType.Messages, "Messages.Queued").Result.Value;
-
-    private static IEnumerable<string> ServerCommands() =>
-        Directory.GetFiles(EvvApp.ServersState, "steward-*.jsonl").SelectMany(File.ReadAllLines);
 }

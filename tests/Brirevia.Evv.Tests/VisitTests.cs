@@ -25,7 +25,7 @@ public class VisitTests
     [Fact]
     public void AppointmentsByDay_DetailsOpenTheMapAndDialer()
     {
-        using var app = SignedIn();
+        using var app = EvvApp.SignedIn();
         app.Phone.Tap("NextDayButton");
         app.Phone.WaitForText($"\"{DateTime.Today.AddDays(1):M/d/yyyy}\"", EvvApp.Timeout);
         app.Phone.WaitForText("10:00 AM - 11:00 AM", EvvApp.Timeout);
@@ -55,7 +55,7 @@ public class VisitTests
         app.LoginLive();
         app.Sync();
         app.Phone.Location(39.7625, -89.6672);
-        StartVisit(app, 2, "2:00 PM - 3:00 PM", "14:05");
+        app.StartVisit(2, "2:00 PM - 3:00 PM", "14:05");
 
         var id = $"APT-3007-{DateTime.Today.AddDays(-2):yyyyMMdd}";
         var address = Store.GetAsync<MobileAppointment>(DataSourceType.App, "MobileAppointments", id).Result.Value.AtAddress;
@@ -63,14 +63,14 @@ public class VisitTests
         var clockIn = Visit().ClockInDetails;
         Assert.Equal((39.7625, -89.6672), (clockIn.DeviceRecordedGpsCoordinates.Latitude, clockIn.DeviceRecordedGpsCoordinates.Longitude));
         Assert.Equal(DateTime.Today.AddDays(-2).AddHours(14).AddMinutes(5), DateTimeOffset.Parse(clockIn.UserDocumentedDate).LocalDateTime);
-        EvvApp.Wait(() => ServerCommands().Any(c => c.Contains("\"StartEvvVisit\"") && c.Contains(id)), "StartEvvVisit at the server");
+        EvvApp.Wait(() => EvvApp.ServerCommands().Any(c => c.Contains("\"StartEvvVisit\"") && c.Contains(id)), "StartEvvVisit at the server");
     }
 
     [Fact]
     public void InProgressTasksNotesAndCommentsAreSavedOnTheVisit()
     {
-        using var app = SignedIn();
-        StartVisit(app);
+        using var app = EvvApp.SignedIn();
+        app.StartVisit();
         app.Phone.Tap("TasksTabItemGrid");
         app.Phone.Tap("Dressing");
         app.Phone.Tap("Bathing");
@@ -99,23 +99,23 @@ public class VisitTests
         using var app = new EvvApp();
         app.LoginLive();
         app.Sync();
-        StartVisit(app);
+        app.StartVisit();
         app.Phone.Tap("UndoVisitButton");
         app.Phone.Tap("Yes");
 
         app.Phone.WaitFor<AppointmentsPage>(EvvApp.Timeout);
         Assert.Empty(Store.GetAllAsync<EvvVisit>(DataSourceType.App, "EvvVisits").Result.Value);
-        EvvApp.Wait(() => ServerCommands().Any(c => c.Contains("\"UndoEvvVisit\"") && c.Contains($"APT-3001-{Yesterday:yyyyMMdd}")), "UndoEvvVisit at the server");
+        EvvApp.Wait(() => EvvApp.ServerCommands().Any(c => c.Contains("\"UndoEvvVisit\"") && c.Contains($"APT-3001-{Yesterday:yyyyMMdd}")), "UndoEvvVisit at the server");
     }
 
     [Fact]
     public void ClockOutWithTheClientsSignatureReachesValidation()
     {
-        using var app = SignedIn();
-        StartVisit(app);
+        using var app = EvvApp.SignedIn();
+        app.StartVisit();
         app.Phone.Tap("ClockOutButton");
         app.Phone.WaitFor<VisitClockOutPage>(EvvApp.Timeout);
-        Pick(app, "ActualVisitEndTimeButton", "10:00");
+        app.Pick("ActualVisitEndTimeButton", "10:00");
         app.Phone.Tap("SignatureCaptureButton");
         var signaturePage = app.Phone.WaitFor<SignatureCapturePage>(EvvApp.Timeout);
         app.Phone.Do(() => signaturePage.FindByName<SignaturePadView>("SignatureView").DrawStroke(new[] { new Point(0, 60), new Point(300, 60) }));
@@ -136,8 +136,8 @@ public class VisitTests
     [Fact]
     public void ResumedVisitOpensAtItsWorkFlowStep()
     {
-        using var app = SignedIn();
-        StartVisit(app);
+        using var app = EvvApp.SignedIn();
+        app.StartVisit();
         app.Phone.Tap("BackButton");
         app.Phone.Tap("ClockInButton");
         app.Phone.WaitFor<VisitInProgressPage>(EvvApp.Timeout);
@@ -150,7 +150,7 @@ public class VisitTests
         app.Phone.Tap("ClockInButton");
         app.Phone.WaitFor<VisitClockOutPage>(EvvApp.Timeout);
 
-        Pick(app, "ActualVisitEndTimeButton", "10:00");
+        app.Pick("ActualVisitEndTimeButton", "10:00");
         app.Phone.Tap("CompleteButton");
         app.Phone.Tap("Confirm");
         app.Phone.WaitFor<VisitValidationPage>(EvvApp.Timeout);
@@ -162,8 +162,8 @@ public class VisitTests
     [Fact]
     public void PastEndReminderShowsTheBannerWhichLeadsBackToTheVisit()
     {
-        using var app = SignedIn();
-        StartVisit(app);
+        using var app = EvvApp.SignedIn();
+        app.StartVisit();
         app.Phone.Tap("BackButton");
         var reminded = false;
         MessagingCenter.Subscribe<object>(this, "DisplayClockOutVisual", _ => reminded = true);
@@ -182,7 +182,7 @@ public class VisitTests
     [Fact]
     public void ClockInIsRefusedForALaterDayAndBeyondTheAllowedHours()
     {
-        using var app = SignedIn();
+        using var app = EvvApp.SignedIn();
         app.Phone.Tap("NextDayButton");
         app.Phone.Tap("ClockInButton");
         app.Phone.WaitForText("Actual date cannot be a date greater than the scheduled start date.", EvvApp.Timeout);
@@ -199,7 +199,7 @@ public class VisitTests
     [Fact]
     public void ClockInTimeIsRefusedOnAnotherDayAndInsideASubmittedVisit()
     {
-        using var app = SignedIn();
+        using var app = EvvApp.SignedIn();
         // Another appointment's visit, submitted for yesterday 8:00-9:00.
         var submitted = new VisitSubmissionDetails { AppointmentID = "APT-2999", MessageID = Guid.NewGuid(), VisitStartDate = Yesterday.AddHours(8), VisitEndDate = Yesterday.AddHours(9) };
         Store.UpsertAsync(DataSourceType.Messages, "Messages.Details", submitted, submitted.MessageID.ToString()).Wait();
@@ -214,27 +214,27 @@ public class VisitTests
         app.Phone.Tap("Select");
         app.Phone.WaitForText("Actual day must match the scheduled start day.", EvvApp.Timeout);
         app.Phone.Tap("Ok");
-        Pick(app, "ActualVisitTimeButton", "08:30");
+        app.Pick("ActualVisitTimeButton", "08:30");
         app.Phone.WaitForText("occurs within the duration of a submitted session", EvvApp.Timeout);
         app.Phone.Tap("Ok");
         Assert.Contains("StartVisitButton: \"Start\" (disabled)", app.Phone.Show());
 
-        Pick(app, "ActualVisitTimeButton", "09:05");
+        app.Pick("ActualVisitTimeButton", "09:05");
         app.Phone.WaitForText("StartVisitButton: \"Start\"\n", EvvApp.Timeout);
     }
 
     [Fact]
     public void ClockOutIsRefusedBeforeTheStartAndUnderTheMinimumDuration()
     {
-        using var app = SignedIn();
-        StartVisit(app);
+        using var app = EvvApp.SignedIn();
+        app.StartVisit();
         app.Phone.Tap("ClockOutButton");
         app.Phone.WaitFor<VisitClockOutPage>(EvvApp.Timeout);
 
-        Pick(app, "ActualVisitEndTimeButton", "09:00");
+        app.Pick("ActualVisitEndTimeButton", "09:00");
         app.Phone.WaitForText("End time cannot be before the start time.", EvvApp.Timeout);
         app.Phone.Tap("Ok");
-        Pick(app, "ActualVisitEndTimeButton", "09:05");
+        app.Pick("ActualVisitEndTimeButton", "09:05");
         app.Phone.Tap("CompleteButton");
         app.Phone.WaitForText("The minimum required visit length is 1 minute.", EvvApp.Timeout);
         app.Phone.Tap("Ok");
@@ -243,44 +243,7 @@ public class VisitTests
 
     private static ILocalDataService Store => EvvApp.Get<ILocalDataService>();
 
-    private static EvvApp SignedIn()
-    {
-        var app = new EvvApp();
-        app.LoginDemo();
-        app.Sync();
-        return app;
-    }
-
-    /// <summary>
-    /// Clocks in to the first appointment <paramref name="daysBack"/> days ago, the one of <paramref name="hours"/>, at
-    /// <paramref name="time"/> of that day (yesterday's 9:00 appointment by default).
-    /// </summary>
-    private static void StartVisit(EvvApp app, int daysBack = 1, string hours = "9:00 AM - 10:00 AM", string time = "09:05")
-    {
-        for (var day = 0; day < daysBack; day++)
-            app.Phone.Tap("PreviousDayButton");
-        app.Phone.WaitForText(hours, EvvApp.Timeout);
-        app.Phone.Tap("ClockInButton");
-        app.Phone.WaitFor<VisitClockInPage>(EvvApp.Timeout);
-        Pick(app, "ActualVisitTimeButton", time);
-        app.Phone.Tap("StartVisitButton");
-        app.Phone.WaitFor<VisitInProgressPage>(EvvApp.Timeout);
-    }
-
-    /// <summary>
-    /// Opens the date/time picker with <paramref name="button"/> and selects <paramref name="time"/> on the day it shows.
-    /// </summary>
-    private static void Pick(EvvApp app, string button, string time)
-    {
-        app.Phone.Tap(button);
-        app.Phone.Type("TheTimePicker", time);
-        app.Phone.Tap("Select");
-    }
-
     private static EvvVisit Visit() => Store.GetAllAsync<EvvVisit>(DataSourceType.App, "EvvVisits").Result.Value.Single();
 
     private static string Step() => Visit().ExtendedAttributes.Single(a => a.ID == "WorkFlowStep").Value;
-
-    private static IEnumerable<string> ServerCommands() =>
-        Directory.GetFiles(EvvApp.ServersState, "steward-*.jsonl").SelectMany(File.ReadAllLines);
 }
