@@ -115,6 +115,7 @@ public class SignInTests
         EvvApp.Wait(() => LoginEnabled(app), "the Login button to enable");
         app.Phone.Network(false);
         app.Phone.Tap("LoginButton");
+        app.Phone.WaitForText("Offline and never previously logged in.", EvvApp.Timeout);
         Assert.IsType<AuthorizationPage>(app.Phone.TopPage);
         Assert.False(EvvApp.Get<IAppSettings>().IsLoggedIn);
 

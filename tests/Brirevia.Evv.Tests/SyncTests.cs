@@ -39,4 +39,18 @@ public class SyncTests
         app.Phone.Tap("Ok");
         Assert.IsType<AppointmentsPage>(app.Phone.TopPage);
     }
+
+    [Fact]
+    public void CancelSyncTappedWhileTheSyncRunsSkipsTheRemainingStepsAndBringsBackTheOptions()
+    {
+        using var app = new EvvApp();
+        app.LoginLive();
+        // A tap returns once the app settles, after the whole sync; so Continue is tapped aside.
+        var continued = Task.Run(() => app.Phone.Tap("ContinueButton"));
+        EvvApp.Wait(() => { try { app.Phone.Tap("CancelSyncButton"); return true; } catch (ArgumentException) { return false; } }, "Cancel Sync");
+        continued.Wait();
+        app.Phone.WaitForText("ContinueButton", EvvApp.Timeout);
+        Assert.IsType<SyncPage>(app.Phone.TopPage);
+        Assert.Null(EvvApp.Get<ILocalDataService>().GetAsync<object>(DataSourceType.App, "ClientImages", "CL-2001").Result.Value);
+    }
 }

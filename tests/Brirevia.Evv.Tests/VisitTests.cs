@@ -177,6 +177,15 @@ public class VisitTests
         app.Phone.Tap("PastEndDateNotificationGrid");
         app.Phone.WaitFor<VisitInProgressPage>(EvvApp.Timeout);
         Assert.Contains("Clock out so the next session can be started.", app.Phone.Show());
+
+        // After a sub-page the visit page still takes the reminder.
+        app.Phone.Tap("TasksTabItemGrid");
+        app.Phone.Tap("Help with buttons and shoes.");
+        app.Phone.Tap("BackButton");
+        var page = app.Phone.WaitFor<VisitInProgressPage>(EvvApp.Timeout);
+        app.Phone.Do(() => page.FindByName<Grid>("PastEndDateNotificationGrid").IsVisible = false);
+        typeof(SystemService).GetField("evvVisitEndTimeLastCheckedDateTime", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(EvvApp.Get<SystemService>(), DateTime.MinValue);
+        app.Phone.WaitForText("Clock out so the next session can be started.", EvvApp.Timeout);
     }
 
     [Fact]

@@ -364,10 +364,7 @@ namespace Brirevia.Evv.Pages
                 {
                     if ((toDate.Value.Date - DateTime.Today).TotalDays <= appointmentRangeInDays.ToValue)
                     {
-                        // The full value, including any time part, is stored, but filtering
-                        // compares only .Date. The Today button check compares the whole value, so
-                        // it can still show when the date is today but has a time set.
-                        currentDay = toDate.Value;
+                        currentDay = toDate.Value.Date;
 
                         await RefreshAppointmentListAsync();
 

@@ -368,11 +368,11 @@ namespace Brirevia.Evv.Pages
                                     }
                                 }
 
-                                return isOkToContinue ? new Response<string>(ExecutionStatus.Successful, loginMethod, null, null) : new Response<string>(ExecutionStatus.Failed, "Offline and did not verify with biometrics or PIN.", null, null);
+                                return isOkToContinue ? new Response<string>(ExecutionStatus.Successful, loginMethod, null, null) : new Response<string>(ExecutionStatus.Failed, loginMethod, "Offline and did not verify with biometrics or PIN.", null);
                             }
                             else
                             {
-                                return new Response<string>(ExecutionStatus.Failed, "Offline and never previously logged in.", null, null);
+                                return new Response<string>(ExecutionStatus.Failed, loginMethod, "Offline and never previously logged in.", null);
                             }
                         }
                     default:

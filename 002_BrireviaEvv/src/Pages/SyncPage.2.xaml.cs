@@ -48,12 +48,15 @@ namespace Brirevia.Evv.Pages
             doRefresh = true;
 
             // The processing panel is made visible at zero opacity first so it can fade in after
-            // the options panel fades out.
+            // the options panel fades out. Once it shows, the page is turned back on so Cancel
+            // Sync, the only control on it, can be tapped; a disabled page takes no touches.
             ProcessingBorder.Opacity = 0;
             ProcessingBorder.IsVisible = true;
             await OptionsBorder.FadeTo(0);
             OptionsBorder.IsVisible = false;
             await ProcessingBorder.FadeTo(1);
+            CancelSyncButton.IsVisible = true;
+            IsEnabled = true;
 
             // The count includes the final logging step. With images it is 8 (undo, purge, four
             // data syncs, images, log), without them 7. This must stay in step with the number of

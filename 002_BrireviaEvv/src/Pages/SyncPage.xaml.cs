@@ -74,6 +74,9 @@ namespace Brirevia.Evv.Pages
 		/// </summary>
 		private async void CancelRefreshButtonClicked(object sender, EventArgs e)
 		{
+			// The page stays off until the finally block of StartSync, so Continue cannot start
+			// a second sync while the current step is still finishing.
+			IsEnabled = false;
 			doRefresh = false;
 			OptionsBorder.Opacity = 0;
 			OptionsBorder.IsVisible = true;

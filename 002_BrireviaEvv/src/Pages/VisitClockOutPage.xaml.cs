@@ -60,8 +60,6 @@ namespace Brirevia.Evv.Pages
 			ActualVisitEndTimeLabel.Text = this.evvVisit.ClockOutDetails?.UserDocumentedDate?.ToDateTimeFromSdkString()?.ToString("M/d/yyyy h:mm tt");
 			startTime = DateTime.Now;
 
-			MessagingCenter.Subscribe<object>(this, "DisplayClockOutVisual", OnDisplayClockOutVisual);
-
 			// The global setting is the default; a non-null per-appointment override replaces it,
 			// in either direction. The same order holds for the clock-out rule and the grace
 			// period below.
@@ -91,6 +89,8 @@ namespace Brirevia.Evv.Pages
 		protected override async void OnAppearing()
 		{
 			base.OnAppearing();
+
+			MessagingCenter.Subscribe<object>(this, "DisplayClockOutVisual", OnDisplayClockOutVisual);
 
 			this.PastEndDateNotificationGrid.IsVisible =
 				AppUtils.IsCurrentEvvVisitPastEndDate(this.appSettings?.PersistedSettings?.CurrentEvvConfiguration?.NotifyWhenPastScheduledEndDateInMinutes, this.localDataService);
@@ -208,8 +208,8 @@ namespace Brirevia.Evv.Pages
 		/// </summary>
 		protected override void OnDisappearing()
 		{
-			// Matches the subscription made in the constructor; if the page is shown again later,
-			// no subscription is active then.
+			// Matches the subscription made in OnAppearing, so coming back from a sub-page does
+			// not register a second handler.
 			MessagingCenter.Unsubscribe<object>(this, "DisplayClockOutVisual");
 			base.OnDisappearing();
 		}

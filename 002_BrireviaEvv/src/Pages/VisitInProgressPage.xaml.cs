@@ -82,13 +82,6 @@ namespace Brirevia.Evv.Pages
 			{
 				this.enforceClockInDayMustMatchScheduledStartDay = this.mobileAppointmentBindable.MobileAppointment.ConfigurationOverrides.IsClockInDayMustMatchScheduledStartDayEnforced.Value;
 			}
-
-			MessagingCenter.Subscribe<object>(this, "DisplayClockOutVisual", this.OnDisplayClockOutVisual);
-			this.isTimerEnabled = true;
-			// The callback's return value decides whether the timer repeats. Once OnDisappearing
-			// clears isTimerEnabled, the next tick returns false and the timer stops for good.
-			// Reappearing does not restart it, because the timer is only started here.
-			Device.StartTimer(TimeSpan.FromSeconds(0.5), OnVisitTimerTick);
 		}
 
 		/// <summary>
@@ -114,6 +107,12 @@ namespace Brirevia.Evv.Pages
 		protected override void OnAppearing()
 		{
 			base.OnAppearing();
+			MessagingCenter.Subscribe<object>(this, "DisplayClockOutVisual", this.OnDisplayClockOutVisual);
+			this.isTimerEnabled = true;
+			// The callback's return value decides whether the timer repeats. Once OnDisappearing
+			// clears isTimerEnabled, the next tick returns false and the timer stops; the next
+			// appearance starts it again.
+			Device.StartTimer(TimeSpan.FromSeconds(0.5), OnVisitTimerTick);
 			// The past-end-date banner is recomputed on every appearance, so coming back to the
 			// page can hide a banner that an earlier message had shown.
 			this.PastEndDateNotificationGrid.IsVisible = AppUtils.IsCurrentEvvVisitPastEndDate(this.appSettings?.PersistedSettings?.CurrentEvvConfiguration?.NotifyWhenPastScheduledEndDateInMinutes, this.localDataService);
@@ -125,7 +124,7 @@ namespace Brirevia.Evv.Pages
 		protected override void OnDisappearing()
 		{
 			this.isTimerEnabled = false;
-			// Matches the subscription made in the constructor. Along with stopping the timer,
+			// Matches the subscription made in OnAppearing. Along with stopping the timer,
 			// this keeps messages from reaching a page that is no longer shown.
 			MessagingCenter.Unsubscribe<object>(this, "DisplayClockOutVisual");
 			base.OnDisappearing();
