@@ -1,12 +1,15 @@
 // Stand-in for the phone and its Android platform code: it sets Xamarin.Forms going with no native renderer, creates
 // the app on one main thread, shows the current page or open alert as text, and turns the user's typed commands into
-// what a phone sends the app (touches, keys, back button, sleep and resume, network, location and permission changes).
+// what a phone sends the app (touches, keys, back button, sleep and resume, network, location and permission changes,
+// the fingerprint sensor and the camera).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Plugin.Fingerprint;
+using Plugin.Media;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -211,6 +214,37 @@ namespace PhoneHost
         public void Permission(bool grant) => Do(() => Permissions.Status = Permissions.Answer = grant ? PermissionStatus.Granted : PermissionStatus.Denied);
 
         /// <summary>
+        /// Draws one stroke with a finger through <paramref name="points"/> on the signature pad named <paramref name="target"/>.
+        /// </summary>
+        public void Draw(string target, IEnumerable<Point> points) => Touch(() =>
+        {
+            var pad = Find(target);
+            var draw = pad.GetType().GetMethod("DrawStroke", new[] { typeof(IEnumerable<Point>) }) ?? pad.GetType().GetMethod("AddStroke", new[] { typeof(IEnumerable<Point>) })
+                       ?? throw new ArgumentException($"{target} is no signature pad.");
+            draw.Invoke(pad, new object[] { points.ToList() });
+        });
+
+        /// <summary>
+        /// Takes the fingerprint sensor out (<paramref name="available"/> false), or puts one in that accepts or rejects the
+        /// next scans.
+        /// </summary>
+        public void Fingerprint(bool available, bool accept) => Do(() =>
+        {
+            CrossFingerprint.SensorAvailable = available;
+            CrossFingerprint.ScanAccepted = accept;
+        });
+
+        /// <summary>
+        /// Takes the camera out (<paramref name="available"/> false), or puts one in whose user takes the picture in
+        /// <paramref name="photoPath"/> next (null: the user cancels).
+        /// </summary>
+        public void Camera(bool available, string photoPath) => Do(() =>
+        {
+            CrossMedia.CameraAvailable = available;
+            CrossMedia.PhotoPath = photoPath == null ? null : Path.GetFullPath(photoPath);
+        });
+
+        /// <summary>
         /// Answers the open alert by pressing the button that reads <paramref name="button"/>.
         /// </summary>
         public void Answer(string button) => Do(() =>
@@ -282,8 +316,12 @@ namespace PhoneHost
                 Location(latitude, longitude);
             else if (command == "permission" && (rest == "grant" || rest == "deny")) Permission(rest == "grant");
             else if (command == "answer" && rest != "") Answer(Unquote(rest));
+            else if (command == "draw" && rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries) is var stroke && stroke.Length > 1 && stroke.Skip(1).All(p => PointOf(p) != null))
+                Draw(stroke[0], stroke.Skip(1).Select(p => PointOf(p).Value));
+            else if (command == "fingerprint" && (rest == "none" || rest == "accept" || rest == "reject")) Fingerprint(rest != "none", rest == "accept");
+            else if (command == "camera" && rest != "") Camera(rest != "none", rest == "none" || rest == "cancel" ? null : Unquote(rest));
             else
-                throw new ArgumentException("Commands: show | tap NAME|TEXT | doubletap NAME|TEXT | type NAME TEXT | back | sleep | resume | network on|off | location LAT LON|off | permission grant|deny | answer BUTTON (or just the button's text) | quit");
+                throw new ArgumentException("Commands: show | tap NAME|TEXT | doubletap NAME|TEXT | type NAME TEXT | back | sleep | resume | network on|off | location LAT LON|off | permission grant|deny | answer BUTTON (or just the button's text) | draw NAME X,Y X,Y ... | fingerprint none|accept|reject | camera none|cancel|FILE | quit (a NAME inside a list row: LIST[ROW]/NAME)");
             return Show();
         }
 
@@ -323,6 +361,13 @@ namespace PhoneHost
             MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
             MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName);
             mainThread.Stop();
+        }
+
+        private static Point? PointOf(string text)
+        {
+            var xy = text.Split(',');
+            return xy.Length == 2 && double.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var x) && double.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var y)
+                ? new Point(x, y) : (Point?)null;
         }
 
         private static string Unquote(string text) => text.Length >= 2 && text.StartsWith("\"") && text.EndsWith("\"") ? text.Substring(1, text.Length - 2) : text;

@@ -1,6 +1,7 @@
 // Stand-in for what a phone's screen shows: it reads the shown elements of a page as text lines, with each element's
 // x:Name (Xamarin.Forms' XAML loader and XamlC copy it into StyleId) or AutomationId; a list's rows are named
-// List[index]. It makes the rows of item lists as the platform's renderer would.
+// List[index], and List[index]/Name names an element inside a row. It makes the rows of item lists as the platform's
+// renderer would.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,12 +25,20 @@ namespace PhoneHost
         public List<Item> Items { get; } = new List<Item>();
 
         /// <summary>
-        /// Returns the first shown element named <paramref name="target"/>, or else the first whose text it is.
+        /// Returns the first shown element named <paramref name="target"/>, or else the first whose text it is; a target
+        /// ROW/NAME looks for NAME among what is shown inside the element ROW (such as List[1]).
         /// </summary>
-        public Element Find(string target) =>
-            (Items.FirstOrDefault(i => i.Name == target)
-             ?? Items.FirstOrDefault(i => string.Equals(i.Name, target, System.StringComparison.OrdinalIgnoreCase))
-             ?? Items.FirstOrDefault(i => string.Equals(i.Text, target, System.StringComparison.OrdinalIgnoreCase)))?.Element;
+        public Element Find(string target) => Find(Items, target);
+
+        private static Element Find(List<Item> items, string target)
+        {
+            var found = (items.FirstOrDefault(i => i.Name == target)
+                         ?? items.FirstOrDefault(i => string.Equals(i.Name, target, System.StringComparison.OrdinalIgnoreCase))
+                         ?? items.FirstOrDefault(i => string.Equals(i.Text, target, System.StringComparison.OrdinalIgnoreCase)))?.Element;
+            var slash = target.IndexOf('/');
+            var row = slash > 0 && found == null ? items.FindIndex(i => string.Equals(i.Name, target.Substring(0, slash), System.StringComparison.OrdinalIgnoreCase)) : -1;
+            return row < 0 ? found : Find(items.Skip(row + 1).TakeWhile(i => i.Depth > items[row].Depth).ToList(), target.Substring(slash + 1));
+        }
 
         /// <inheritdoc />
         public override string ToString() => string.Join("\n", Items.Select(i => i.ToString()));

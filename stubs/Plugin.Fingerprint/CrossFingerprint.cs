@@ -1,6 +1,7 @@
 // Stand-in for Plugin.Fingerprint's CrossFingerprint: the device's fingerprint sensor. What the sensor does is
 // state the phone stand-in sets: whether a sensor with an enrolled finger is there, and whether the next scan
 // is accepted.
+using System;
 using System.Threading.Tasks;
 using Plugin.Fingerprint.Abstractions;
 
@@ -40,6 +41,9 @@ namespace Plugin.Fingerprint
                 {
                     result.ErrorMessage = SensorAvailable ? "Fingerprint not recognized." : "Fingerprint sensor not available.";
                 }
+
+                // What the phone's own fingerprint prompt shows the user.
+                Console.WriteLine($"[phone] fingerprint prompt \"{authRequestConfig.Reason}\": {(result.Authenticated ? "recognized" : result.ErrorMessage)}");
 
                 return Task.FromResult(result);
             }
