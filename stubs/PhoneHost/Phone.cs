@@ -219,8 +219,7 @@ namespace PhoneHost
         public void Draw(string target, IEnumerable<Point> points) => Touch(() =>
         {
             var pad = Find(target);
-            var draw = pad.GetType().GetMethod("DrawStroke", new[] { typeof(IEnumerable<Point>) }) ?? pad.GetType().GetMethod("AddStroke", new[] { typeof(IEnumerable<Point>) })
-                       ?? throw new ArgumentException($"{target} is no signature pad.");
+            var draw = pad.GetType().GetMethod("DrawStroke", new[] { typeof(IEnumerable<Point>) }) ?? throw new ArgumentException($"{target} is no signature pad.");
             draw.Invoke(pad, new object[] { points.ToList() });
         });
 

@@ -1,6 +1,6 @@
 // Stand-in for Syncfusion's SfSignaturePad (Syncfusion.SfSignaturePad.XForms): keeps the strokes drawn on it; Save
 // turns them into a picture (an SVG document) in ImageSource, and Clear wipes them. A touch screen (the phone) draws
-// through AddStroke.
+// through DrawStroke.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -46,7 +46,7 @@ namespace Syncfusion.XForms.SignaturePad
         /// <summary>
         /// Draws one stroke through <paramref name="points"/>.
         /// </summary>
-        public void AddStroke(IEnumerable<Point> points)
+        public void DrawStroke(IEnumerable<Point> points)
         {
             strokes.Add(points.ToArray());
         }

@@ -6,7 +6,6 @@ using Brirevia.Evv.Interfaces;
 using Brirevia.Evv.Pages;
 using Brirevia.Evv.Rigging;
 using Brirevia.Evv.Services;
-using SignaturePad.Forms;
 using SkiaSharp;
 using Xamarin.Forms;
 
@@ -117,8 +116,8 @@ public class VisitTests
         app.Phone.WaitFor<VisitClockOutPage>(EvvApp.Timeout);
         app.Pick("ActualVisitEndTimeButton", "10:00");
         app.Phone.Tap("SignatureCaptureButton");
-        var signaturePage = app.Phone.WaitFor<SignatureCapturePage>(EvvApp.Timeout);
-        app.Phone.Do(() => signaturePage.FindByName<SignaturePadView>("SignatureView").DrawStroke(new[] { new Point(0, 60), new Point(300, 60) }));
+        app.Phone.WaitFor<SignatureCapturePage>(EvvApp.Timeout);
+        app.Phone.Draw("SignatureView", new[] { new Point(0, 60), new Point(300, 60) });
         app.Phone.Tap("AcceptButton");
         app.Phone.Tap("CompleteButton");
         app.Phone.WaitForText("Visit Summary", EvvApp.Timeout);
