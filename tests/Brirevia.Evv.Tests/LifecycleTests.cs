@@ -101,9 +101,7 @@ public class LifecycleTests
         EvvApp.Wait(oAuth.HasAccessTokenExpired, "the access token to expire");
 
         // Clocking in queues StartEvvVisit, which waits while the token has expired.
-        app.Phone.Tap("\U000f0a31");
-        app.Phone.Tap("StartVisitButton");
-        app.Phone.WaitFor<VisitInProgressPage>(EvvApp.Timeout);
+        app.StartVisit();
         Assert.Empty(Directory.GetFiles(EvvApp.ServersState, "steward-*.jsonl"));
 
         // The timer's token check (every 30 s) refreshes it; the network coming back sends the queue.
