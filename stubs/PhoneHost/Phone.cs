@@ -320,7 +320,7 @@ namespace PhoneHost
             else if (command == "fingerprint" && (rest == "none" || rest == "accept" || rest == "reject")) Fingerprint(rest != "none", rest == "accept");
             else if (command == "camera" && rest != "") Camera(rest != "none", rest == "none" || rest == "cancel" ? null : Unquote(rest));
             else
-                throw new ArgumentException("Commands: show | tap NAME|TEXT | doubletap NAME|TEXT | type NAME TEXT | back | sleep | resume | network on|off | location LAT LON|off | permission grant|deny | answer BUTTON (or just the button's text) | draw NAME X,Y X,Y ... | fingerprint none|accept|reject | camera none|cancel|FILE | quit (a NAME inside a list row: LIST[ROW]/NAME)");
+                throw new ArgumentException("Commands: show | tap NAME|TEXT | doubletap NAME|TEXT | type NAME TEXT | back | sleep | resume | network on|off | location LAT LON|off | permission grant|deny | answer BUTTON (or just the button's text) | draw NAME X,Y X,Y ... | fingerprint none|accept|reject | camera none|cancel|FILE | quit (a NAME inside a list row: LIST[ROW]/NAME; the N-th of several shown elements NAME: NAME[N], e.g. Card[1]/NAME)");
             return Show();
         }
 

@@ -1,10 +1,11 @@
 // Stand-in for what a phone's screen shows: it reads the shown elements of a page as text lines, with each element's
 // x:Name (Xamarin.Forms' XAML loader and XamlC copy it into StyleId) or AutomationId; a list's rows are named
-// List[index], and List[index]/Name names an element inside a row. It makes the rows of item lists as the platform's
-// renderer would.
+// List[index], and List[index]/Name names an element inside a row; Name[n] names the n-th of several shown elements.
+// It makes the rows of item lists as the platform's renderer would.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xamarin.Forms;
 
 namespace PhoneHost
@@ -26,7 +27,8 @@ namespace PhoneHost
 
         /// <summary>
         /// Returns the first shown element named <paramref name="target"/>, or else the first whose text it is; a target
-        /// ROW/NAME looks for NAME among what is shown inside the element ROW (such as List[1]).
+        /// NAME[N] that names no shown element is the N-th (from 0) shown element named or showing NAME; a target
+        /// ROW/NAME looks for NAME among what is shown inside the element ROW (such as List[1] or Card[1]).
         /// </summary>
         public Element Find(string target) => Find(Items, target);
 
@@ -34,10 +36,27 @@ namespace PhoneHost
         {
             var found = (items.FirstOrDefault(i => i.Name == target)
                          ?? items.FirstOrDefault(i => string.Equals(i.Name, target, System.StringComparison.OrdinalIgnoreCase))
-                         ?? items.FirstOrDefault(i => string.Equals(i.Text, target, System.StringComparison.OrdinalIgnoreCase)))?.Element;
+                         ?? items.FirstOrDefault(i => string.Equals(i.Text, target, System.StringComparison.OrdinalIgnoreCase))
+                         ?? (Nth(items, target) is var nth && nth >= 0 ? items[nth] : null))?.Element;
             var slash = target.IndexOf('/');
             var row = slash > 0 && found == null ? items.FindIndex(i => string.Equals(i.Name, target.Substring(0, slash), System.StringComparison.OrdinalIgnoreCase)) : -1;
+            if (row < 0 && slash > 0 && found == null)
+                row = Nth(items, target.Substring(0, slash));
             return row < 0 ? found : Find(items.Skip(row + 1).TakeWhile(i => i.Depth > items[row].Depth).ToList(), target.Substring(slash + 1));
+        }
+
+        /// <summary>
+        /// Returns the index of the N-th (from 0) element named or showing NAME, for a target NAME[N], or else -1.
+        /// </summary>
+        private static int Nth(List<Item> items, string target)
+        {
+            var match = Regex.Match(target, @"^(.+)\[(\d+)\]$");
+            return match.Success
+                ? items.Select((item, index) => (item, index))
+                    .Where(x => string.Equals(x.item.Name, match.Groups[1].Value, System.StringComparison.OrdinalIgnoreCase)
+                                || string.Equals(x.item.Text, match.Groups[1].Value, System.StringComparison.OrdinalIgnoreCase))
+                    .Select(x => x.index).Skip(int.Parse(match.Groups[2].Value)).DefaultIfEmpty(-1).First()
+                : -1;
         }
 
         /// <inheritdoc />
