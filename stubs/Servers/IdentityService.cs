@@ -119,10 +119,9 @@ namespace Servers
 
         private HttpResponseData Token(HttpRequestData request)
         {
-            // The app sends the parameters both in the form body and in the query string; the body wins.
+            // The app sends the parameters in the form body.
             var form = HttpUtility.ParseQueryString(request.BodyText);
-            var query = request.Query;
-            string Parameter(string name) => form[name] ?? query[name];
+            string Parameter(string name) => form[name];
 
             SignIn signIn;
             switch (Parameter("grant_type"))

@@ -330,8 +330,9 @@ namespace Brirevia.Essentials.Xam.Rigging
         {
             try
             {
-                // The parameters are sent both in the query string and in the form body.
-                Uri authenticationUri = CreateParameterizedUri(rootUrl, requestParameters);
+                // The parameters are sent only in the form body, so the code, verifier and refresh
+                // token stay out of the URL.
+                Uri authenticationUri = new Uri(rootUrl);
                 FormUrlEncodedContent requestContent = new FormUrlEncodedContent(requestParameters);
                 requestContent.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/x-www-form-urlencoded");
                 using (HttpClient httpClient = new HttpClient())

@@ -35,6 +35,8 @@ public class OAuthServiceTests
         Assert.Equal("Scope1", restarted.CurrentSdkScope);
         Assert.NotEqual(service.RefreshToken, restarted.RefreshToken);
         Assert.False(restarted.HasAccessTokenExpired());
+        // The code, verifier and refresh token go in the form body only, never in the URL.
+        Assert.Equal(new[] { "", "" }, identity.TokenQueries);
     }
 
     [Fact]

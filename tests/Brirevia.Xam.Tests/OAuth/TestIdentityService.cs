@@ -43,6 +43,9 @@ public sealed class TestIdentityService : IDisposable
     /// <summary>Gets or sets whether /authorize answers with another state than it was sent.</summary>
     public bool ReturnsOtherState { get; set; }
 
+    /// <summary>Gets the query string of each /token request.</summary>
+    public List<string> TokenQueries { get; } = new();
+
     public OAuthConfiguration Configuration() => new OAuthConfiguration
     {
         AuthorizeScope = "openid",
@@ -99,6 +102,7 @@ public sealed class TestIdentityService : IDisposable
                     Answer(context, 200, certificate.RawData);
                     break;
                 case "/token":
+                    TokenQueries.Add(context.Request.Url.Query);
                     var form = HttpUtility.ParseQueryString(new StreamReader(context.Request.InputStream).ReadToEnd());
                     string scope = null;
                     if (form["grant_type"] == "authorization_code")
