@@ -145,7 +145,8 @@ namespace Brirevia.Essentials.Rigging
             {
                 JsonSerializerSettings jsonSerializerSettings = new JsonSerializerSettings
                 {
-                    ContractResolver = (settings.CamelCaseNames) ? new CamelCasePropertyNamesContractResolver() : (IContractResolver)new DefaultContractResolver(),
+                    // Named as in ToJsonString, because this resolver type shares its contracts between instances.
+                    ContractResolver = (settings.CamelCaseNames) ? new CamelCasePropertyNamesContractResolver { NamingStrategy = new CamelCaseNamingStrategy { ProcessDictionaryKeys = false } } : (IContractResolver)new DefaultContractResolver(),
                     DateParseHandling = DateParseHandling.DateTimeOffset,
                     DateFormatHandling = DateFormatHandling.IsoDateFormat,
                     DateTimeZoneHandling = DateTimeZoneHandling.Utc,

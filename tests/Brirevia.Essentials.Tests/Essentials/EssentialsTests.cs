@@ -12,6 +12,11 @@ public class SampleRecord
     public List<int> Values { get; set; }
 }
 
+public class KeyedRecord
+{
+    public Dictionary<string, string> Items { get; set; }
+}
+
 public class SerializerTests
 {
     private readonly Serializer serializer = new Serializer();
@@ -27,6 +32,14 @@ public class SerializerTests
         Assert.Null(back.Note);
         Assert.Equal(ExecutionStatus.Rejected, back.Status);
         Assert.Equal(new[] { 1, 2 }, back.Values);
+    }
+
+    [Fact]
+    public void DictionaryKeysStayAsWrittenAfterTheTypeWasFirstRead()
+    {
+        var read = serializer.ToObjectFromJson<KeyedRecord>("{\"items\":{\"UserId\":\"7\"}}");
+
+        Assert.Equal("{\"items\":{\"UserId\":\"7\"}}", serializer.ToJsonString(read));
     }
 
     [Fact]
