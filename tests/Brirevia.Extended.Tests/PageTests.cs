@@ -1,6 +1,7 @@
 using Brirevia.Essentials.Rigging;
 using Brirevia.Essentials.Xam.Extended.Pages;
 using Brirevia.Essentials.Xam.Extended.Rigging;
+using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
 
 namespace Brirevia.Extended.Tests;
@@ -25,6 +26,33 @@ public class PageTests
         Assert.Contains("Label: \"Environment\"", screen);
         Assert.Contains("Label: \"Brirevia:DEMO\"", screen);
         Assert.DoesNotContain("Local Data Counts", screen);
+        Assert.Empty(phone.Crashes);
+    }
+
+    [Fact]
+    public void SystemDetailsPageTakesAGroupWithoutAList()
+    {
+        using var phone = Phones.Start(new NavigationPage(new ContentPage()));
+        var details = ExtendedUtils.GenerateSystemDetailsData();
+        details.Add("Environment", null);
+
+        phone.Do(() => phone.App.MainPage.Navigation.PushAsync(new SystemDetailsPage(details, null, null)));
+
+        Assert.Contains("Label: \"PhoneHost\"", phone.Show());
+        Assert.Empty(phone.Crashes);
+    }
+
+    [Fact]
+    public async Task TwoQuickBackTapsCloseTheModalFullTextPageOnce()
+    {
+        using var phone = Phones.Start(new NavigationPage(new ContentPage()));
+        Task<bool> closed = null;
+        phone.Do(() => closed = FullTextPage.DisplayModalAsync(phone.App.MainPage.Navigation, "Notes", "Some text"));
+        var back = ((Grid)phone.WaitFor<FullTextPage>(TimeSpan.FromSeconds(5)).Content).Children.OfType<SfButton>().First();
+
+        phone.Do(() => { back.SendClicked(); back.SendClicked(); });
+
+        Assert.True(await closed.WaitAsync(TimeSpan.FromSeconds(5)));
         Assert.Empty(phone.Crashes);
     }
 

@@ -50,7 +50,7 @@ namespace Brirevia.Essentials.Xam.Extended.Pages
                 var page = new FullTextPage(title, text, true, canCopyToClipboard, encryptToClipboardContents, encryptor);
 
                 // The page is pushed before GetPromise runs, so a back tap landing in between
-                // would find no TaskCompletionSource in modal mode.
+                // finds no TaskCompletionSource in modal mode and does nothing.
                 await navigation.PushModalAsync(page, true);
                 // this waits for someone to call TaskCompletionSource.SetResult()
                 var result = await page.GetPromise();
@@ -71,9 +71,8 @@ namespace Brirevia.Essentials.Xam.Extended.Pages
             if (this.isStatic)
             {
                 // In modal mode this only completes the promise; DisplayModalAsync does the pop.
-                // SetResult throws if the promise was already completed, for example on a second
-                // tap before the page closes.
-                this.taskCompletionSource.SetResult(true);
+                // A second tap before the page closes finds the promise completed and does nothing.
+                this.taskCompletionSource?.TrySetResult(true);
             }
             else
             {

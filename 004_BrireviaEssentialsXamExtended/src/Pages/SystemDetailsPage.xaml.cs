@@ -76,15 +76,14 @@ namespace Brirevia.Essentials.Xam.Extended.Pages
             {
                 var builder = new StringBuilder();
 
-                // Unlike the layout, groups with empty lists still get a header, and a null list
-                // throws here.
+                // Unlike the layout, groups with empty or null lists still get a header.
                 foreach (var entry in systemDetailsData)
                 {
                     builder.AppendLine(new string('=', 80));
                     builder.AppendLine(entry.Key);
                     builder.AppendLine(new string('=', 80));
 
-                    foreach (var detail in entry.Value)
+                    foreach (var detail in entry.Value ?? new List<KeyValuePair<string, string>>())
                         builder.AppendLine($"   {detail.Key} : {detail.Value}");
                 }
 
