@@ -71,6 +71,7 @@ namespace Brirevia.Essentials.Xam.Guardiant.Rigging
 
 		public void Log(Exception exception, IDictionary<string, string> logParams)
 		{
+			logParams = logParams ?? new ConcurrentDictionary<string, string>();
 			// Message is filled only when empty, but Severity is always forced to "ERROR" so the
 			// entry maps to the Error severity.
 			this.SafeSetValue(logParams, this.guardiantConfiguration.GuardiantTagMappings, GuardiantTagName.Message, exception?.Message, false);
@@ -86,6 +87,7 @@ namespace Brirevia.Essentials.Xam.Guardiant.Rigging
 		{
 			try
 			{
+				logParams = logParams ?? new ConcurrentDictionary<string, string>();
 				var messageID = Guid.NewGuid();
 				// Sets the "ID" key only when it is absent or blank; the stored document is still
 				// keyed by messageID.
@@ -166,6 +168,7 @@ namespace Brirevia.Essentials.Xam.Guardiant.Rigging
 
 		public void Log(string eventName, string message, IDictionary<string, string> logParams)
 		{
+			logParams = logParams ?? new ConcurrentDictionary<string, string>();
 			this.SafeSetValue(logParams, "LogEventName", eventName);
 			this.SafeSetValue(logParams, "Message", message);
 			this.Log(logParams);

@@ -3,9 +3,11 @@ using System.Net.Sockets;
 using System.Text.Json;
 using Brirevia.Essentials.CouchbaseLite.Rigging;
 using Brirevia.Essentials.Rigging;
+using Brirevia.Essentials.Xam.Guardiant.Enumerations;
 using Brirevia.Essentials.Xam.Guardiant.Rigging;
 using Couchbase.Lite;
 using Guardiant.SDK.DCS2.Core;
+using Guardiant.SDK.DCS2.Core.Models;
 using Xamarin.Forms;
 
 namespace Brirevia.Xam.Tests.Guardiant;
@@ -84,6 +86,20 @@ public sealed class GuardiantServiceTests : IDisposable
         Assert.Equal("visit started", log.GetProperty("Fields").GetProperty("Message").GetString());
         await SendUntil(async () => (await Queued())?.Count == 0);
         GC.KeepAlive(service);
+    }
+
+    [Fact]
+    public async Task AnExceptionLoggedWithoutParametersIsQueuedWithItsMessageAsAnError()
+    {
+        configuration.GuardiantTagMappings[GuardiantTagName.Message] = "Message";
+        configuration.GuardiantTagMappings[GuardiantTagName.Severity] = "Severity";
+        var service = new GuardiantService(configuration, new Serializer());
+
+        service.Log(new InvalidOperationException("The disk is full."), null);
+
+        var log = Assert.Single(await Queued()).DcsLog;
+        Assert.Equal("The disk is full.", log.Message);
+        Assert.Equal(LogSeverity.Error, log.Severity);
     }
 
     [Fact]
