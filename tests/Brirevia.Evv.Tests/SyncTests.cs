@@ -1,8 +1,10 @@
+using System.Reflection;
 using Brirevia.Essentials.CareFabric.Cdm.Entities;
 using Brirevia.Evv.Enumerations;
 using Brirevia.Evv.Interfaces;
 using Brirevia.Evv.Pages;
 using Brirevia.Evv.Rigging;
+using Syncfusion.XForms.Buttons;
 
 namespace Brirevia.Evv.Tests;
 
@@ -52,5 +54,25 @@ public class SyncTests
         app.Phone.WaitForText("ContinueButton", EvvApp.Timeout);
         Assert.IsType<SyncPage>(app.Phone.TopPage);
         Assert.Null(EvvApp.Get<ILocalDataService>().GetAsync<object>(DataSourceType.App, "ClientImages", "CL-2001").Result.Value);
+    }
+
+    [Fact]
+    public void ContinueTappedBeforeTheOptionsAreKnownStillWarnsOfTheSavedVisit()
+    {
+        // The app takes a token for expired a minute early, so this one is expired at once: the sync page's session
+        // check refreshes it before the saved visits are counted.
+        using var app = new EvvApp(accessTokenLifetimeInSeconds: 60);
+        app.LoginLive();
+        var appointmentID = $"APT-3002-{DateTime.Today:yyyyMMdd}";
+        EvvApp.Get<ILocalDataService>().UpsertAsync(DataSourceType.App, "EvvVisits", new EvvVisit { AppointmentID = new CareFabricID { ID = appointmentID } }, appointmentID).Wait();
+
+        // The sync page after login, with Continue tapped as it opens.
+        app.Phone.Do(() =>
+        {
+            var page = new SyncPage(false);
+            app.Phone.TopPage.Navigation.PushAsync(page);
+            ((SfButton)typeof(SyncPage).GetField("ContinueButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page)).SendClicked();
+        });
+        app.Phone.WaitForText("There are 1 Visit(s) saved but not submitted that will be lost.", EvvApp.Timeout);
     }
 }

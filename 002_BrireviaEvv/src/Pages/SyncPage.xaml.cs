@@ -27,6 +27,8 @@ namespace Brirevia.Evv.Pages
 
 		private readonly IAppSettings appSettings;
 
+		private readonly Task determineOptionsTask;
+
 		private readonly ILocalDataService localDataService;
 
 		private readonly IRemoteDataService remoteDataService;
@@ -62,9 +64,8 @@ namespace Brirevia.Evv.Pages
 			startTime = DateTime.Now;
 
 			// Not awaited, so the page is shown and this constructor returns before the checks
-			// finish; Continue may be tapped while savedVisitCount and inValidationVisit still
-			// hold their defaults.
-			DetermineOptions();
+			// finish; Continue awaits them before it reads savedVisitCount and inValidationVisit.
+			determineOptionsTask = DetermineOptions();
 			doRefresh = false;
 		}
 
@@ -93,6 +94,7 @@ namespace Brirevia.Evv.Pages
 			// Blocks repeat taps while navigation or sync is under way; only the declined warning
 			// turns the page back on here.
 			IsEnabled = false;
+			await determineOptionsTask;
 
 			if (inValidationVisit != null)
 			{
@@ -147,7 +149,7 @@ namespace Brirevia.Evv.Pages
 		/// <summary>
 		/// Determines the refresh options
 		/// </summary>
-		private async void DetermineOptions()
+		private async Task DetermineOptions()
 		{
 			// Images stay offered when the setting or configuration is missing; they are hidden
 			// only when image sync is explicitly disabled.
