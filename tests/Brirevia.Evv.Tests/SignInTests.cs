@@ -108,6 +108,23 @@ public class SignInTests
     }
 
     [Fact]
+    public void CancelledSignInKeepsTheStoredStaffMemberPinAndRefreshToken()
+    {
+        using var app = new EvvApp();
+        app.LoginLive();
+        app.Restart();
+        var settings = EvvApp.Get<IAppSettings>().PersistedSettings;
+        var refreshToken = settings.RefreshToken;
+
+        // With the sign-in service gone, the refresh fails and the sign-in page never comes back to the app.
+        EvvApp.Wait(() => LoginEnabled(app), "the Login button to enable");
+        EvvApp.StopServers();
+        TapLogin(app);
+        app.Phone.WaitForText("User Canceled", EvvApp.Timeout);
+        Assert.Equal(("SM-1001", "1234", refreshToken), (settings.CurrentStaffMemberID, settings.CurrentSecurityPin, settings.RefreshToken));
+    }
+
+    [Fact]
     public void OfflineLoginNeedsStoredRefreshTokenThenTakesPinOnly()
     {
         using var app = new EvvApp();

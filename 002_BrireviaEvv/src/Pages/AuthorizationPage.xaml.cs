@@ -283,8 +283,8 @@ namespace Brirevia.Evv.Pages
                             if (isOkToContinue == false)
                             {
                                 // Credentials are cleared before the external login and kept here
-                                // so they can be restored if the user refuses to wipe another
-                                // user's data.
+                                // so they can be restored if the user cancels it or refuses to
+                                // wipe another user's data.
                                 string prev_currentStaffMemberID = appSettings.PersistedSettings.CurrentStaffMemberID;
                                 string prev_currentSecurityPin = appSettings.PersistedSettings.CurrentSecurityPin;
                                 string prev_refreshToken = appSettings.PersistedSettings.RefreshToken;
@@ -336,6 +336,10 @@ namespace Brirevia.Evv.Pages
                                 }
                                 else
                                 {
+                                    appSettings.PersistedSettings.CurrentStaffMemberID = prev_currentStaffMemberID;
+                                    appSettings.PersistedSettings.CurrentSecurityPin = prev_currentSecurityPin;
+                                    appSettings.PersistedSettings.RefreshToken = prev_refreshToken;
+
                                     return new Response<string>(ExecutionStatus.Failed, loginMethod, "User Canceled", null);
                                 }
                             }
@@ -472,6 +476,9 @@ namespace Brirevia.Evv.Pages
                                 appSettings.UserLoggedInStarted = DateTimeOffset.Now;
                                 await appSettings.SavePersistedSettingsAsync();
 
+                                // Cleared before leaving, so OnDisappearing unsubscribes the
+                                // connectivity handler of this page, which is removed below.
+                                ignoreOnAppearingLogic = false;
                                 if ((await ShouldShowSyncPage()) == true)
                                 {
                                     await Navigation.PushAsync(new SyncPage(false) { PageAnimation = new SlidePageAnimation() { Duration = AnimationDuration.Normal, Subtype = AnimationSubtype.FromRight, Type = AnimationType.Push } }, true);
