@@ -205,6 +205,17 @@ public class VisitTests
     }
 
     [Fact]
+    public void ClockInWithoutAStoredConfigurationOpensTheClockInPage()
+    {
+        using var app = EvvApp.SignedIn();
+        EvvApp.Get<IAppSettings>().PersistedSettings.CurrentEvvConfiguration = null;
+        app.Phone.Tap("PreviousDayButton");
+        app.Phone.WaitForText("9:00 AM - 10:00 AM", EvvApp.Timeout);
+        app.Phone.Tap("ClockInButton");
+        app.Phone.WaitFor<VisitClockInPage>(EvvApp.Timeout);
+    }
+
+    [Fact]
     public void ClockInTimeIsRefusedOnAnotherDayAndInsideASubmittedVisit()
     {
         using var app = EvvApp.SignedIn();
