@@ -170,7 +170,7 @@ namespace Brirevia.Evv
             }
         }
 
-        protected override void OnSleep()
+        protected override async void OnSleep()
         {
             var appLogger = AppInfrastructure.Container.GetInstance<IAppLogger>();
             var appSettings = AppInfrastructure.Container.GetInstance<Interfaces.IAppSettings>();
@@ -196,9 +196,8 @@ namespace Brirevia.Evv
                     appLogger.Log("AppInUse", nameof(OnSleep), logTarget: LogTarget.AppCenter | LogTarget.Console, appAndDeviceInfoLogTarget: LogTarget.AppCenter, logParameters: new LogParameter("DurationInSeconds", (DateTimeOffset.Now - appSettings.AppInUseStarted).TotalSeconds.ToString("F2"), LogTarget.AppCenter));
                 }
 
-                // The save is started without being awaited. The short delay below gives it a head
-                // start before the databases are closed.
-                appSettings.SavePersistedSettingsAsync();
+                // The save is awaited, so it has finished before the databases are closed.
+                await appSettings.SavePersistedSettingsAsync();
 
                 Task.Delay(10).Wait();
 

@@ -91,13 +91,15 @@ namespace Brirevia.Evv.Services
         /// <summary>
         /// A method to close all databases
         /// </summary>
-        public async void CloseAllDatabasesAsync()
+        /// <returns>The first unsuccessful response, else the last one</returns>
+        public async Task<IResponse> CloseAllDatabasesAsync()
         {
-            // Closes run one after another in a fixed order; because the method is async void,
-            // callers cannot await it and an exception from any close is not returned to them.
-            await CloseDatabaseAsync(DataSourceType.App);
-            await CloseDatabaseAsync(DataSourceType.Messages);
-            await CloseDatabaseAsync(DataSourceType.System);
+            // Closes run one after another in a fixed order; every close runs even when an
+            // earlier one fails.
+            IResponse appResponse = await CloseDatabaseAsync(DataSourceType.App);
+            IResponse messagesResponse = await CloseDatabaseAsync(DataSourceType.Messages);
+            IResponse systemResponse = await CloseDatabaseAsync(DataSourceType.System);
+            return !appResponse.WasSuccessful() ? appResponse : !messagesResponse.WasSuccessful() ? messagesResponse : systemResponse;
         }
 
         /// <summary>
