@@ -143,8 +143,8 @@ namespace Brirevia.Evv.Pages
                         new KeyValuePair<string, string>("User Name" , appSettings.PersistedSettings?.CurrentUserName)
                     });
 
-                // All three sources share one prefix, so the same collection name from two sources
-                // shows up as two rows with the same label.
+                // Each source has its own prefix, so the same collection name from two sources
+                // shows up as two rows told apart by their labels.
                 List<KeyValuePair<string, string>> localData = new List<KeyValuePair<string, string>>();
 
                 // Rows are added in the order App, Messages, System, regardless of the order of
@@ -156,12 +156,12 @@ namespace Brirevia.Evv.Pages
 
                 if (response1?.Value?.Count > 0)
                 {
-                    localData.AddRange(response1.Value.Select(s => new KeyValuePair<string, string>("Caregiver :: " + s.Key, s.Value.ToString())));
+                    localData.AddRange(response1.Value.Select(s => new KeyValuePair<string, string>("Messages :: " + s.Key, s.Value.ToString())));
                 }
 
                 if (response3?.Value?.Count > 0)
                 {
-                    localData.AddRange(response3.Value.Select(s => new KeyValuePair<string, string>("Caregiver :: " + s.Key, s.Value.ToString())));
+                    localData.AddRange(response3.Value.Select(s => new KeyValuePair<string, string>("System :: " + s.Key, s.Value.ToString())));
                 }
 
 

@@ -419,9 +419,12 @@ namespace Brirevia.Evv.Pages
                                 else if (clientImageResponse.Status == ExecutionStatus.Failed)
                                 {
                                     syncStepResult.WasSuccessful = false;
-                                    // Tasks run in parallel and update this shared result without
-                                    // a lock.
-                                    syncStepResult.ErrorMessage += $"   ClientID: {clientSummary.ClientID.ID}. Error: {clientImageResponse.Message}{Environment.NewLine}";
+                                    // Tasks run in parallel, so the shared message is appended to
+                                    // under a lock and no line is lost.
+                                    lock (syncStepResult)
+                                    {
+                                        syncStepResult.ErrorMessage += $"   ClientID: {clientSummary.ClientID.ID}. Error: {clientImageResponse.Message}{Environment.NewLine}";
+                                    }
                                 }
                             }
                         }));
