@@ -249,6 +249,25 @@ public class VisitTests
         Assert.Equal("ClockOut", Step());
     }
 
+    [Fact]
+    public void AtTheClientsOwnCoordinatesTheDistanceRuleIsMet()
+    {
+        // Rounding can put the cosine of a zero angle above 1; the distance is still none.
+        Assert.Equal(0, AppUtils.DistanceBetween(39.724, -89.7, 39.724, -89.7));
+        using var app = EvvApp.SignedIn();
+        // The address's coordinates exactly as the app keeps them (single precision).
+        app.Phone.Location(39.799f, -89.644f);
+        app.StartVisit();
+        app.Phone.Tap("ClockOutButton");
+        app.Phone.WaitFor<VisitClockOutPage>(EvvApp.Timeout);
+        app.Pick("ActualVisitEndTimeButton", "10:00");
+        app.Phone.Tap("CompleteButton");
+        app.Phone.Tap("Confirm");
+        app.Phone.WaitFor<VisitValidationPage>(EvvApp.Timeout);
+        Assert.Contains("Distance Rule: Recorded = 0 feet", app.Phone.Show());
+        Assert.DoesNotContain("Unable to determine distance.", app.Phone.Show());
+    }
+
     private static ILocalDataService Store => EvvApp.Get<ILocalDataService>();
 
     private static EvvVisit Visit() => Store.GetAllAsync<EvvVisit>(DataSourceType.App, "EvvVisits").Result.Value.Single();

@@ -39,9 +39,9 @@ namespace Brirevia.Evv.Rigging
 			           Math.Cos(DegreeToRadians(fromLatitude)) * Math.Cos(DegreeToRadians(toLatitude)) *
 			           Math.Cos(DegreeToRadians(theta));
 
-			// Floating error can push the cosine slightly above 1 for identical points, and Acos
-			// then returns NaN.
-			distance = Math.Acos(distance);
+			// Floating error can push the cosine slightly above 1 for identical points, where Acos
+			// would return NaN, so it is capped at 1.
+			distance = Math.Acos(Math.Min(distance, 1));
 			distance = RadianToDegree(distance);
 			distance = distance * 60 * 1.1515;
 

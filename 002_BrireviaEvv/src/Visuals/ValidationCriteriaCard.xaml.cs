@@ -135,7 +135,7 @@ namespace Brirevia.Evv.Visuals
             DistanceRuleCard.RuleType = $"Distance Rule: ";
             DistanceRuleCard.RuleRecorded = $"Recorded = {AppUtils.GetFormattedDistance(distance)}";
             // compare distance against deviceRecordedDistance
-            if (deviceRecordedDistance > 0 && distance > 0)
+            if (deviceRecordedDistance > 0 && distance >= 0)
             {
                 // The boundary is inclusive. With a 500 ft rule, a recording of exactly 500 ft is
                 // within range.
