@@ -268,6 +268,13 @@ public class VisitTests
         Assert.DoesNotContain("Unable to determine distance.", app.Phone.Show());
     }
 
+    [Fact]
+    public void RemoveSecondsKeepsTheOffset()
+    {
+        var time = new DateTimeOffset(2026, 1, 5, 9, 30, 45, TimeSpan.FromHours(-6));
+        Assert.Equal(new DateTimeOffset(2026, 1, 5, 9, 30, 0, TimeSpan.FromHours(-6)), time.RemoveSeconds());
+    }
+
     private static ILocalDataService Store => EvvApp.Get<ILocalDataService>();
 
     private static EvvVisit Visit() => Store.GetAllAsync<EvvVisit>(DataSourceType.App, "EvvVisits").Result.Value.Single();

@@ -118,11 +118,10 @@ namespace Brirevia.Evv.Rigging
 		/// <returns>The updated datetime offset.</returns>
 		public static DateTimeOffset RemoveSeconds(this DateTimeOffset self)
 		{
-			// Returns a DateTime built from the local clock fields; the offset is dropped and
-			// converted back on return.
+			// Builds the value from its own clock fields and gives it back its own offset.
 			var timestamp = self.Date;
 			timestamp = timestamp.AddHours(self.Hour);
-			return timestamp.AddMinutes(self.Minute);
+			return new DateTimeOffset(timestamp.AddMinutes(self.Minute), self.Offset);
 		}
 
 		/// <summary>
