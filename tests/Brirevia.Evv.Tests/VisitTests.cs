@@ -6,6 +6,7 @@ using Brirevia.Evv.Interfaces;
 using Brirevia.Evv.Pages;
 using Brirevia.Evv.Rigging;
 using Brirevia.Evv.Services;
+using Brirevia.Evv.Visuals;
 using SkiaSharp;
 using Xamarin.Forms;
 
@@ -266,6 +267,24 @@ public class VisitTests
         app.Phone.WaitFor<VisitValidationPage>(EvvApp.Timeout);
         Assert.Contains("Distance Rule: Recorded = 0 feet", app.Phone.Show());
         Assert.DoesNotContain("Unable to determine distance.", app.Phone.Show());
+    }
+
+    [Fact]
+    public void PickerOpenedAtAnotherOffsetKeepsThePartNotPicked()
+    {
+        using var app = new EvvApp();
+        app.WaitForLogin();
+        // 1:00 on the 5th at +05:00, an offset other than the phone's: 20:00 on the 4th on a phone on UTC.
+        var start = new DateTimeOffset(2026, 1, 5, 1, 0, 0, TimeSpan.FromHours(5));
+        var picked = app.Phone.OnMainThread(() => NorrovioDateTimePicker.ShowAsync(start, "Actual Clock In"));
+        app.Phone.Type("TheDatePicker", "01/07/2026");
+        app.Phone.Tap("Select");
+        Assert.Equal(new DateTime(2026, 1, 7).Add(start.LocalDateTime.TimeOfDay), picked.Result.Value.LocalDateTime);
+
+        picked = app.Phone.OnMainThread(() => NorrovioDateTimePicker.ShowAsync(start, "Actual Clock In"));
+        app.Phone.Type("TheTimePicker", "21:00");
+        app.Phone.Tap("Select");
+        Assert.Equal(start.LocalDateTime.Date.AddHours(21), picked.Result.Value.LocalDateTime);
     }
 
     [Fact]

@@ -170,7 +170,7 @@ namespace Brirevia.Evv.Visuals
                 // DateSelected carries a midnight date; re-adding the held time of day keeps the
                 // hour chosen so far. Example: held 14:30 on the 3rd, pick the 9th, giving 14:30
                 // on the 9th.
-                selectedDate = date.Add(selectedDate.TimeOfDay);
+                selectedDate = date.Add(selectedDate.LocalDateTime.TimeOfDay);
             }
         }
 
@@ -180,7 +180,7 @@ namespace Brirevia.Evv.Visuals
             {
                 // Drops the old time of day and keeps only the calendar date before adding the new
                 // time, so repeated time picks never accumulate.
-                selectedDate = selectedDate.Date.Add(time);
+                selectedDate = selectedDate.LocalDateTime.Date.Add(time);
             }
         }
 
