@@ -381,15 +381,8 @@ namespace Brirevia.Evv.Services
                             }
                             else if (response.StatusCode == HttpStatusCode.NotFound)
                             {
-                                // A 404 that still carries a body is treated as the environment
-                                // accepting the scope. A 404 with an empty body leaves the
-                                // environment out without failing the call.
-                                var res = await response.Content.ReadAsStringAsync();
-
-                                if (!string.IsNullOrEmpty(res))
-                                {
-                                    environments.Add(careFabricEnvironmentSetting);
-                                }
+                                // A 404 means the environment does not know the scope, with or
+                                // without a body, so it is left out without failing the call.
                             }
                             else if (response.StatusCode != HttpStatusCode.Unauthorized && environments.Count == 0)
                             {
