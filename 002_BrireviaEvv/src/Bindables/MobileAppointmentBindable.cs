@@ -701,9 +701,8 @@ namespace Brirevia.Evv.Bindables
                     {
                         Placemark location = new Placemark();
 
-                        // A missing country code falls back to the country name rather than a
-                        // code.
-                        location.CountryCode = string.IsNullOrWhiteSpace(this.mobileAppointment.AtAddress?.CountryCode) ? "United States" : this.mobileAppointment.AtAddress?.CountryCode;
+                        // A missing country code falls back to the code of the United States.
+                        location.CountryCode = string.IsNullOrWhiteSpace(this.mobileAppointment.AtAddress?.CountryCode) ? "US" : this.mobileAppointment.AtAddress?.CountryCode;
                         location.AdminArea = this.mobileAppointment.AtAddress.StateCode;
                         location.Thoroughfare = this.mobileAppointment.AtAddress?.Street1;
                         location.Locality = this.mobileAppointment.AtAddress?.City;

@@ -21,6 +21,7 @@ namespace Brirevia.Evv.Services
     {
         private readonly IAppLogger appLogger;
         private readonly IAppSettings appSettings;
+        private readonly object careFabricSubmissionLock = new object();
         private readonly ILocalDataService localDataService;
         private readonly IOAuthService oAuthService;
         private readonly IRemoteDataService remoteDataService;
@@ -182,7 +183,16 @@ namespace Brirevia.Evv.Services
                     {
                         if (!oAuthService.HasAccessTokenExpired())
                         {
-                            if (!isCareFabricSubmissionBusy)
+                            // Checking and claiming the busy flag is one step, so a timer pass and a
+                            // connectivity change arriving together cannot both send the queue.
+                            bool isSubmissionClaimed;
+                            lock (careFabricSubmissionLock)
+                            {
+                                isSubmissionClaimed = !isCareFabricSubmissionBusy;
+                                isCareFabricSubmissionBusy = true;
+                            }
+
+                            if (isSubmissionClaimed)
                             {
                                 var startTime = DateTime.Now;
 
