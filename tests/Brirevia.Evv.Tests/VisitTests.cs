@@ -119,6 +119,7 @@ public class VisitTests
         app.Phone.WaitFor<SignatureCapturePage>(EvvApp.Timeout);
         app.Phone.Draw("SignatureView", new[] { new Point(0, 60), new Point(300, 60) });
         app.Phone.Tap("AcceptButton");
+        EvvApp.Wait(() => Visit().ClientSignatureBase64String != null, "the signature saved on the visit");
         app.Phone.Tap("CompleteButton");
         app.Phone.WaitForText("Visit Summary", EvvApp.Timeout);
         app.Phone.Tap("Confirm");
@@ -247,6 +248,25 @@ public class VisitTests
         app.Phone.WaitForText("The minimum required visit length is 1 minute.", EvvApp.Timeout);
         app.Phone.Tap("Ok");
         Assert.Equal("ClockOut", Step());
+    }
+
+    [Fact]
+    public void ClockOutIsRefusedTwoDaysAfterTheScheduledEndDayInsideTheGracePeriod()
+    {
+        using var app = new EvvApp();
+        app.LoginLive();
+        app.Sync();
+        app.StartVisit(2, "2:00 PM - 3:00 PM", "14:05");
+        // Ten hours of grace take in the scheduled end at 3:00 PM.
+        EvvApp.Get<IAppSettings>().PersistedSettings.CurrentEvvConfiguration.ClockOutPastMidnightGracePeriodInMinutes = 600;
+        app.Phone.Tap("ClockOutButton");
+        app.Phone.WaitFor<VisitClockOutPage>(EvvApp.Timeout);
+
+        app.Phone.Tap("ActualVisitEndTimeButton");
+        app.Phone.Type("TheDatePicker", DateTime.Today.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture));
+        app.Phone.Type("TheTimePicker", "00:00");
+        app.Phone.Tap("Select");
+        app.Phone.WaitForText("Actual day must match the scheduled end day.", EvvApp.Timeout);
     }
 
     private static ILocalDataService Store => EvvApp.Get<ILocalDataService>();

@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Brirevia.Essentials.CareFabric.Cdm.Entities;
 using Brirevia.Evv.Pages;
 using Brirevia.Essentials.Xam;
@@ -38,7 +39,7 @@ namespace Brirevia.Evv.Pages
         /// </summary>
         private async void SignatureCaptureTapped(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new SignatureCapturePage(evvVisit)
+            var signatureCapturePage = new SignatureCapturePage(evvVisit)
             {
                 PageAnimation = new SlidePageAnimation()
                 {
@@ -46,9 +47,14 @@ namespace Brirevia.Evv.Pages
                     Subtype = AnimationSubtype.FromRight,
                     Type = AnimationType.Translation
                 }
-            }, true);
+            };
+            var signatureCaptureClosed = new TaskCompletionSource<bool>();
+            signatureCapturePage.Disappearing += (s, a) => signatureCaptureClosed.TrySetResult(true);
+            await Navigation.PushAsync(signatureCapturePage, true);
 
-            // Runs once the push call has returned.
+            // The push returns once the page shows; the visit is saved when the page closes, so
+            // an accepted signature is kept.
+            await signatureCaptureClosed.Task;
             await SaveVisit();
 
         }

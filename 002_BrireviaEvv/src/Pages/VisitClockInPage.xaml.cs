@@ -217,7 +217,23 @@ namespace Brirevia.Evv.Pages
                                         Longitude = position.Longitude,
                                     };
 
-                                    var checkLocation = await Geolocation.GetLastKnownLocationAsync();
+                                    // Without location access the lookup throws; the map then
+                                    // keeps the client view.
+                                    Location checkLocation = null;
+                                    try
+                                    {
+                                        checkLocation = await Geolocation.GetLastKnownLocationAsync();
+                                    }
+                                    catch (Exception exception)
+                                    {
+                                        appLogger.Log(exception, logParameters: new[]
+                                        {
+                                            new LogParameter("ExceptionCategory", "Xamarin"),
+                                            new LogParameter("LogEventName", "GetGPSLocation"),
+                                            new LogParameter("Method", nameof(VisitClockInPage) + "." + nameof(OnAppearing)),
+                                        });
+                                    }
+
                                     if (checkLocation != null)
                                     {
                                         var realLocationGpsCoordinates = new GpsCoordinates

@@ -99,8 +99,8 @@ namespace Brirevia.Evv.Pages
 
 			try
 			{
-				// The map is built once per page instance; later appearances reuse it and its
-				// pins.
+				// The map is built once per page instance; later appearances reuse it, and the
+				// client pin below replaces the earlier one.
 				if (this.theLocationMap == null)
 				{
 					// The last known location is only used to centre the first view; null gives a
@@ -116,8 +116,8 @@ namespace Brirevia.Evv.Pages
 			}
 			catch (Exception e)
 			{
-				// A map failure is logged and swallowed, but the geocoding below still
-				// dereferences theLocationMap.
+				// A map failure is logged and swallowed; the pin and regions below are then
+				// skipped, as theLocationMap stays null.
 				this.appLogger.Log(e, null, null, LogTarget.HockeyApp, LogTarget.HockeyApp, new LogParameter("ExceptionCategory", "Xamarin", LogTarget.HockeyApp), new LogParameter("LogEventName", "CreateMap", LogTarget.HockeyApp), new LogParameter("Method", "VisitClockOutPage.OnAppearing", LogTarget.HockeyApp));
 			}
 
@@ -177,12 +177,24 @@ namespace Brirevia.Evv.Pages
 								if (mobileAppointmentBindable.AtAddress.Longitude.HasValue)
 								{
 									var position = new Position(mobileAppointmentBindable.AtAddress.Latitude.Value, (double)mobileAppointmentBindable.AtAddress.Longitude.Value);
-									theLocationMap.Pins.Add(new Pin {Label = "Client", Position = position});
-									theLocationMap.MoveToRegion(new MapSpan(position, 0.01, 0.01));
+									theLocationMap?.Pins.Clear();
+									theLocationMap?.Pins.Add(new Pin {Label = "Client", Position = position});
+									theLocationMap?.MoveToRegion(new MapSpan(position, 0.01, 0.01));
 
 									var clientGpsCoordinates = new GpsCoordinates {Latitude = position.Latitude, Longitude = position.Longitude};
 
-									var evvLocation = await Geolocation.GetLastKnownLocationAsync();
+									// Without location access the lookup throws; the map then keeps the
+									// client view.
+									Location evvLocation = null;
+									try
+									{
+										evvLocation = await Geolocation.GetLastKnownLocationAsync();
+									}
+									catch (Exception exception)
+									{
+										appLogger.Log(exception, null, null, LogTarget.HockeyApp, LogTarget.HockeyApp, new LogParameter("ExceptionCategory", "Xamarin", LogTarget.HockeyApp), new LogParameter("LogEventName", "GetGPSLocation", LogTarget.HockeyApp), new LogParameter("Method", "VisitClockOutPage.OnAppearing", LogTarget.HockeyApp));
+									}
+
 									if (evvLocation != null)
 									{
 										var evvGpsCoordinates = new GpsCoordinates {Latitude = evvLocation.Latitude, Longitude = evvLocation.Longitude};
@@ -193,7 +205,7 @@ namespace Brirevia.Evv.Pages
 										// 2.2-mile radius. A zero distance keeps the tight client
 										// view.
 										if (distanceBetweenMiles > 0)
-											theLocationMap.MoveToRegion(MapSpan.FromCenterAndRadius(position, Distance.FromMiles(1.1 * distanceBetweenMiles)));
+											theLocationMap?.MoveToRegion(MapSpan.FromCenterAndRadius(position, Distance.FromMiles(1.1 * distanceBetweenMiles)));
 									}
 								}
 							}
@@ -276,9 +288,8 @@ namespace Brirevia.Evv.Pages
 					{
 						// A clock-out after the scheduled end day is rejected unless the schedule
 						// ends inside the grace window and the pick is early on the very next day;
-						// two or more days later is rejected once isScheduledEndTimeInGracePeriod
-						// is false or the day is the next one past the window.
-						if (!this.isScheduledEndTimeInGracePeriod || (responseIsNextDay && !isWithinGrace))
+						// two or more days later is always rejected, as on Complete.
+						if (!this.isScheduledEndTimeInGracePeriod || !responseIsNextDay || !isWithinGrace)
 						{
 							await NorrovioMessageBox.ShowAsync("Warning", "Actual day must match the scheduled end day.  Please re-enter the time.", "Ok");
 							return;
