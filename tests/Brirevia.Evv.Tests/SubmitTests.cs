@@ -97,6 +97,22 @@ public class SubmitTests
     }
 
     [Fact]
+    public void CriteriaWithoutATaskRuleLeaveSubmitToTheOtherExceptions()
+    {
+        using var app = EvvApp.SignedIn();
+        var criteria = Store.GetAsync<EvvValidationCriteria>(DataSourceType.App, "EvvValidationCriteria", "VC-1").Result.Value;
+        criteria.TaskRule = null;
+        Store.UpsertAsync(DataSourceType.App, "EvvValidationCriteria", criteria, "VC-1").Wait();
+        ReachValidation(app);
+        GiveReason(app, "Time Rule: Documented = 9:20 AM", "Time corrected");
+        GiveReason(app, "Time Rule: Documented = 10:00 AM", "Time corrected");
+        GiveReason(app, Late, "Traffic", "Office notified");
+        GiveReason(app, NoSignature, "Client unable to sign");
+        Assert.True(SubmitEnabled(app));
+        Assert.Empty(app.Phone.Crashes);
+    }
+
+    [Fact]
     public void RejectedMessageStopsTheBatch_SoLaterMessagesWaitBehindIt()
     {
         using var app = new EvvApp();

@@ -82,10 +82,11 @@ namespace Brirevia.Evv.Pages
 			// selected.
 			var currentReasonCode = reasonCodes?.FirstOrDefault(f => f.Code == reasonCode?.Code);
 			var page = new VisitTaskExceptionReasonPage(currentReasonCode, actionCode, comments, title, reasonCodes, actionCodes, isCommentDisabled) {PageAnimation = new SlidePageAnimation { Duration = AnimationDuration.Normal, Subtype = AnimationSubtype.FromBottom, Type = AnimationType.Present }};
+			// The promise is created before the push, so a Save or Cancel while the page is still
+			// animating in completes it.
+			var promise = page.GetPromise();
 			await navigation.PushModalAsync(page);
-			// The promise is created only after the push completes; a Save or Cancel before then
-			// finds a null completion source and does nothing.
-			var results = await page.GetPromise();
+			var results = await promise;
 			await navigation.PopModalAsync();
 			return results;
 		}
@@ -101,8 +102,9 @@ namespace Brirevia.Evv.Pages
 			}
 			var currentReasonCode = reasonCodes?.FirstOrDefault(f => f.Code == reasonCode?.Code);
 			var page = new VisitTaskExceptionReasonPage(currentReasonCode, null, comments, title, reasonCodes, null, isCommentDisabled) { PageAnimation = new SlidePageAnimation { Duration = AnimationDuration.Normal, Subtype = AnimationSubtype.FromBottom, Type = AnimationType.Present }};
+			var promise = page.GetPromise();
 			await navigation.PushModalAsync(page);
-			var results = await page.GetPromise();
+			var results = await promise;
 			await navigation.PopModalAsync();
 			return results;
 		}
@@ -117,12 +119,13 @@ namespace Brirevia.Evv.Pages
 
 		private void CancelButtonTapped(object sender, EventArgs e)
 		{
-            // The page is disabled first so a second tap cannot call SetResult again, which would
-            // throw on an already-completed source.
+            // The page is disabled first so a second tap cannot cancel again. The back button is
+            // not blocked by that, so a press after Save or Cancel finds the source completed
+            // and leaves it as it is.
             IsEnabled = false;
 			MessagingCenter.Send<object, PageViewedEventArgs>(this, "XamarinPageViewed", new PageViewedEventArgs(GetType().Name, "Successful", DateTimeOffset.Now.Subtract(startTime).TotalSeconds, (List<LogParameter>)null));
 			// Cancel hands back the values received at construction, so the caller sees no change.
-			taskCompletionSource?.SetResult((originalReasonCode, originalActionCode, originalComments));
+			taskCompletionSource?.TrySetResult((originalReasonCode, originalActionCode, originalComments));
 		}
 
 		private void CommentsEditorFocused(object sender, FocusEventArgs e)

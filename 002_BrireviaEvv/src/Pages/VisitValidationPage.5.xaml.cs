@@ -160,14 +160,16 @@ namespace Brirevia.Evv.Pages
             }
             catch (Exception ex)
             {
-                // Failures are logged but not shown to the worker. Navigation in finally still
-                // runs.
+                // Failures are logged and shown to the worker, so a visit that was not queued is
+                // not taken as submitted. Navigation in finally still runs.
                 appLogger.Log(ex, null, null, LogTarget.Debug | LogTarget.AppCenter | LogTarget.File,
                     LogTarget.Debug | LogTarget.AppCenter | LogTarget.File,
                     new LogParameter("ExceptionCategory", "User", LogTarget.File),
                     new LogParameter("LogEventName", "Login", LogTarget.File),
                     new LogParameter("Method", "VisitValidationPage.SubmitVisitTapped",
                         LogTarget.Debug | LogTarget.AppCenter | LogTarget.File));
+                await NorrovioMessageBox.ShowAsync("Visit Not Submitted", $"Your visit could not be submitted: {ex.Message}",
+                    "Ok", "Font Awesome 5 Free-Solid-900", "\uf071", Color.DarkOrange);
             }
             finally
             {

@@ -151,8 +151,9 @@ namespace Brirevia.Evv.Pages
                 this.SubmitVisitButton.IsEnabled = this.SubmitVisitButton.IsEnabled && (!this.IsLateOrMissedRuleEnforced || this.IsLateOrMissedVisitDocumented);
 
                 // Tasks are checked only while submit is still enabled, since one failed rule
-                // already decides the result.
-                if (this.SubmitVisitButton.IsEnabled && this.validationCriteria.TaskRule.IsEnforced)
+                // already decides the result; criteria without a task rule, or a visit without
+                // tasks, have none to check.
+                if (this.SubmitVisitButton.IsEnabled && (this.validationCriteria.TaskRule?.IsEnforced ?? false) && this.evvVisit.Tasks != null)
                 {
                     foreach (EvvVisitTask task in this.evvVisit.Tasks)
                     {
