@@ -75,14 +75,14 @@ namespace Brirevia.Evv.Pages
                                                                 DesiredSizeOrScale = 1f
                                                              };
                     // Convert signature image to a Base64 encoded string
-                    Stream signatureStream = await SignatureView.GetImageStreamAsync(SignatureImageFormat.Png, settings);
+                    using Stream signatureStream = await SignatureView.GetImageStreamAsync(SignatureImageFormat.Png, settings);
 
                     // When no stream is produced, the visit's previous signature is left
                     // unchanged.
                     if (signatureStream != null)
                     {
                         // Save the signature in an EvvVisit property.
-                        MemoryStream ms = new MemoryStream();
+                        using MemoryStream ms = new MemoryStream();
                         signatureStream.CopyTo(ms);
                         byte[] signatureBytes = ms.ToArray();
 
