@@ -151,6 +151,20 @@ public sealed class EvvApp : IDisposable
     }
 
     /// <summary>
+    /// Clocks in to yesterday's 9:00 appointment at 9:20, clocks out at 10:00 and confirms, reaching the validation page.
+    /// </summary>
+    public void ReachValidation()
+    {
+        StartVisit(time: "09:20");
+        Phone.Tap("ClockOutButton");
+        Phone.WaitFor<VisitClockOutPage>(Timeout);
+        Pick("ActualVisitEndTimeButton", "10:00");
+        Phone.Tap("CompleteButton");
+        Phone.Tap("Confirm");
+        Phone.WaitFor<VisitValidationPage>(Timeout);
+    }
+
+    /// <summary>
     /// Opens the date/time picker with <paramref name="button"/> and selects <paramref name="time"/> on the day it shows.
     /// </summary>
     public void Pick(string button, string time)

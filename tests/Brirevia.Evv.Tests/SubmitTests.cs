@@ -27,7 +27,7 @@ public class SubmitTests
     public void ReasonsAreKeptOnTheVisit_WhichSubmitQueuesAsDocumentEvvVisits()
     {
         using var app = EvvApp.SignedIn();
-        ReachValidation(app);
+        app.ReachValidation();
         GiveEveryReason(app);
         app.Phone.Tap("SubmitVisitButton");
 
@@ -54,7 +54,7 @@ public class SubmitTests
         using var app = new EvvApp();
         app.LoginLive();
         app.Sync();
-        ReachValidation(app);
+        app.ReachValidation();
         GiveEveryReason(app);
         app.Phone.Network(false);
         app.Phone.Tap("SubmitVisitButton");
@@ -76,7 +76,7 @@ public class SubmitTests
     public void SubmitStaysDisabledUntilEveryEnforcedExceptionHasAReason()
     {
         using var app = EvvApp.SignedIn();
-        ReachValidation(app);
+        app.ReachValidation();
         GiveReason(app, "Time Rule: Documented = 9:20 AM", "Time corrected");
         GiveReason(app, "Time Rule: Documented = 10:00 AM", "Time corrected");
         GiveReason(app, NoSignature, "Client unable to sign");
@@ -103,7 +103,7 @@ public class SubmitTests
         var criteria = Store.GetAsync<EvvValidationCriteria>(DataSourceType.App, "EvvValidationCriteria", "VC-1").Result.Value;
         criteria.TaskRule = null;
         Store.UpsertAsync(DataSourceType.App, "EvvValidationCriteria", criteria, "VC-1").Wait();
-        ReachValidation(app);
+        app.ReachValidation();
         GiveReason(app, "Time Rule: Documented = 9:20 AM", "Time corrected");
         GiveReason(app, "Time Rule: Documented = 10:00 AM", "Time corrected");
         GiveReason(app, Late, "Traffic", "Office notified");
@@ -136,20 +136,6 @@ public class SubmitTests
     private static string Submitted => "\U000F1238";
 
     private static string Transmitted => "\U000F0E1E";
-
-    /// <summary>
-    /// Clocks in to yesterday's 9:00 appointment at 9:20, clocks out at 10:00 and confirms, reaching the validation page.
-    /// </summary>
-    private static void ReachValidation(EvvApp app)
-    {
-        app.StartVisit(time: "09:20");
-        app.Phone.Tap("ClockOutButton");
-        app.Phone.WaitFor<VisitClockOutPage>(EvvApp.Timeout);
-        app.Pick("ActualVisitEndTimeButton", "10:00");
-        app.Phone.Tap("CompleteButton");
-        app.Phone.Tap("Confirm");
-        app.Phone.WaitFor<VisitValidationPage>(EvvApp.Timeout);
-    }
 
     private static void GiveEveryReason(EvvApp app)
     {

@@ -270,13 +270,7 @@ public class VisitTests
         using var app = EvvApp.SignedIn();
         // The address's coordinates exactly as the app keeps them (single precision).
         app.Phone.Location(39.799f, -89.644f);
-        app.StartVisit();
-        app.Phone.Tap("ClockOutButton");
-        app.Phone.WaitFor<VisitClockOutPage>(EvvApp.Timeout);
-        app.Pick("ActualVisitEndTimeButton", "10:00");
-        app.Phone.Tap("CompleteButton");
-        app.Phone.Tap("Confirm");
-        app.Phone.WaitFor<VisitValidationPage>(EvvApp.Timeout);
+        app.ReachValidation();
         Assert.Contains("Distance Rule: Recorded = 0 feet", app.Phone.Show());
         Assert.DoesNotContain("Unable to determine distance.", app.Phone.Show());
     }
