@@ -198,9 +198,8 @@ namespace Brirevia.Evv.Services
 
                                 try
                                 {
-                                    // The busy flag is set and cleared in finally, so an exception
-                                    // never leaves submission blocked for later calls.
-                                    isCareFabricSubmissionBusy = true;
+                                    // The busy flag, claimed above, is cleared in finally, so an
+                                    // exception never leaves submission blocked for later calls.
                                     didRunSuccessfully = false;
 
                                     var queuedMessagesResponse = await localDataService.GetAllAsync<CareFabricMessage>(DataSourceType.Messages, "Messages.Queued");
