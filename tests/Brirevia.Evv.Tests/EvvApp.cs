@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Runtime.InteropServices;
@@ -165,11 +166,14 @@ public sealed class EvvApp : IDisposable
     }
 
     /// <summary>
-    /// Opens the date/time picker with <paramref name="button"/> and selects <paramref name="time"/> on the day it shows.
+    /// Opens the date/time picker with <paramref name="button"/> and selects <paramref name="time"/> on
+    /// <paramref name="day"/>, or on the day it shows.
     /// </summary>
-    public void Pick(string button, string time)
+    public void Pick(string button, string time, DateTime? day = null)
     {
         Phone.Tap(button);
+        if (day != null)
+            Phone.Type("TheDatePicker", day.Value.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture));
         Phone.Type("TheTimePicker", time);
         Phone.Tap("Select");
     }

@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Reflection;
 using Brirevia.Essentials.CareFabric.Cdm.Entities;
 using Brirevia.Evv.Enumerations;
@@ -229,10 +228,7 @@ public class VisitTests
         app.Phone.Tap("ClockInButton");
         app.Phone.WaitFor<VisitClockInPage>(EvvApp.Timeout);
 
-        app.Phone.Tap("ActualVisitTimeButton");
-        app.Phone.Type("TheDatePicker", DateTime.Today.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture));
-        app.Phone.Type("TheTimePicker", "00:00");
-        app.Phone.Tap("Select");
+        app.Pick("ActualVisitTimeButton", "00:00", DateTime.Today);
         app.Phone.WaitForText("Actual day must match the scheduled start day.", EvvApp.Timeout);
         app.Phone.Tap("Ok");
         app.Pick("ActualVisitTimeButton", "08:30");
@@ -312,10 +308,7 @@ public class VisitTests
         app.Phone.Tap("ClockOutButton");
         app.Phone.WaitFor<VisitClockOutPage>(EvvApp.Timeout);
 
-        app.Phone.Tap("ActualVisitEndTimeButton");
-        app.Phone.Type("TheDatePicker", DateTime.Today.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture));
-        app.Phone.Type("TheTimePicker", "00:00");
-        app.Phone.Tap("Select");
+        app.Pick("ActualVisitEndTimeButton", "00:00", DateTime.Today);
         app.Phone.WaitForText("Actual day must match the scheduled end day.", EvvApp.Timeout);
     }
 
