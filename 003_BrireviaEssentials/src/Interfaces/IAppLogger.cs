@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 namespace Brirevia.Essentials.Interfaces
 {
-    using global::Brirevia.Essentials.Enumerations;
-    using global::Brirevia.Essentials.Rigging;
+    using Brirevia.Essentials.Enumerations;
+    using Brirevia.Essentials.Rigging;
 
     /// <summary>
     /// This interface is a standard for logging information.

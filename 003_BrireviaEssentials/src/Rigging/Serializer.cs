@@ -146,7 +146,7 @@ namespace Brirevia.Essentials.Rigging
                 JsonSerializerSettings jsonSerializerSettings = new JsonSerializerSettings
                 {
                     // Named as in ToJsonString, because this resolver type shares its contracts between instances.
-                    ContractResolver = (settings.CamelCaseNames) ? new CamelCasePropertyNamesContractResolver { NamingStrategy = new CamelCaseNamingStrategy { ProcessDictionaryKeys = false } } : (IContractResolver)new DefaultContractResolver(),
+                    ContractResolver = settings.CamelCaseNames ? new CamelCasePropertyNamesContractResolver { NamingStrategy = new CamelCaseNamingStrategy { ProcessDictionaryKeys = false } } : new DefaultContractResolver(),
                     DateParseHandling = DateParseHandling.DateTimeOffset,
                     DateFormatHandling = DateFormatHandling.IsoDateFormat,
                     DateTimeZoneHandling = DateTimeZoneHandling.Utc,
@@ -188,8 +188,7 @@ namespace Brirevia.Essentials.Rigging
                 // the reader uses those bytes together with any XML declaration.
                 using (MemoryStream stream = new MemoryStream(settings.Encoding.GetBytes(xml)))
                 {
-                    var obj = xmlSerializer.Deserialize(stream);
-                    return obj;
+                    return xmlSerializer.Deserialize(stream);
                 }
             }
 
