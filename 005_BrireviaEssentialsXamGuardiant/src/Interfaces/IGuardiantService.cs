@@ -16,7 +16,7 @@ namespace Brirevia.Essentials.Xam.Guardiant.Interfaces
 
 		void Log(Exception exception, IDictionary<string, string> properties);
 
-		void Log(string s, string message, IDictionary<string, string> properties);
+		void Log(string eventName, string message, IDictionary<string, string> properties);
 
 		void Log(IDictionary<string, string> properties);
 		#endregion Methods

@@ -63,10 +63,8 @@ namespace Brirevia.Essentials.Xam.Guardiant.Rigging
 		/// </summary>
 		public bool IsAvailable()
 		{
-			var hasValidGuardiantConfiguration = !string.IsNullOrWhiteSpace(this.guardiantConfiguration?.GuardiantSource) &&
-												 !string.IsNullOrWhiteSpace(this.guardiantConfiguration?.ApiToken);
-
-			return hasValidGuardiantConfiguration;
+			return !string.IsNullOrWhiteSpace(this.guardiantConfiguration?.GuardiantSource) &&
+				   !string.IsNullOrWhiteSpace(this.guardiantConfiguration?.ApiToken);
 		}
 
 		public void Log(Exception exception, IDictionary<string, string> logParams)
@@ -133,8 +131,8 @@ namespace Brirevia.Essentials.Xam.Guardiant.Rigging
 											  this.guardiantConfiguration.GuardiantTagMappings,
 											  this.guardiantConfiguration.GuardiantFieldTypeMappings,
 											   GuardiantTagName.Severity, "Success", true).Equals("Success", System.StringComparison.OrdinalIgnoreCase) ?
-														  global::Guardiant.SDK.DCS2.Core.Models.LogSeverity.Information :
-														  global::Guardiant.SDK.DCS2.Core.Models.LogSeverity.Error,
+														  LogSeverity.Information :
+														  LogSeverity.Error,
 
 						Subsource = this.guardiantConfiguration.GuardiantSubSource,
 						Timestamp = DateTime.UtcNow
@@ -277,7 +275,7 @@ namespace Brirevia.Essentials.Xam.Guardiant.Rigging
 			}
 			return dictionary;
 		}
-		private async void OnSendLogs(object obj)
+		private async void OnSendLogs(object sender)
 		{
 			// The check-then-send is not atomic; the second isSendingLogs check inside the send
 			// narrows overlap. lastSentDateTime starts at its default value, so the first event
