@@ -343,10 +343,10 @@ namespace Brirevia.Essentials.Xam.Rigging
                     {
                         // Assigning TokenData replaces the previous tokens even when parsing fails
                         // afterwards.
-                        TokenData = JsonConvert.DeserializeObject<OAuth2TokenData>(responseData, this.serializerSettings);
+                        TokenData = JsonConvert.DeserializeObject<OAuth2TokenData>(responseData, serializerSettings);
                         if (tokenData == null)
                         {
-                            return new Response(Brirevia.Essentials.Enumerations.ExecutionStatus.Unsuccessful, "Deserializing the http response returned null.");
+                            return new Response(ExecutionStatus.Unsuccessful, "Deserializing the http response returned null.");
                         }
                         // Checking the token needs the sign-in service's public certificate.
                         IResponse initResponse = await OAuth2Configuration.InitAsync();
@@ -358,8 +358,8 @@ namespace Brirevia.Essentials.Xam.Rigging
                     }
                     // On a non-OK response a non-JSON body throws, and that is reported through
                     // the catch.
-                    OAuth2Error oauth2Error = JsonConvert.DeserializeObject<OAuth2Error>(responseData, this.serializerSettings);
-                    return new Response(Brirevia.Essentials.Enumerations.ExecutionStatus.Failed, "OAuth Error: '" + oauth2Error?.Error + "' -- '" + oauth2Error?.ErrorDescription + "'");
+                    OAuth2Error oauth2Error = JsonConvert.DeserializeObject<OAuth2Error>(responseData, serializerSettings);
+                    return new Response(ExecutionStatus.Failed, "OAuth Error: '" + oauth2Error?.Error + "' -- '" + oauth2Error?.ErrorDescription + "'");
                 }
             }
             catch (Exception e)
