@@ -53,8 +53,7 @@ namespace Brirevia.Essentials.Xam.Rigging
                 }
             }
 
-            ImageSource imageSource = ImageSource.FromResource(Source, assemblyToSearch);
-            return imageSource;
+            return ImageSource.FromResource(Source, assemblyToSearch);
         }
 
         #endregion
