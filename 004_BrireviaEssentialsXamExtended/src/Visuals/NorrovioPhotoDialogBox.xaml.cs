@@ -2,14 +2,14 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using Brirevia.Essentials.Enumerations;
+using Brirevia.Essentials.Interfaces;
+using Brirevia.Essentials.Rigging;
 using Brirevia.Essentials.Xam.Rigging;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Syncfusion.SfImageEditor.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Prod = Brirevia.Essentials.Rigging;
-using Inter = Brirevia.Essentials.Interfaces;
 
 namespace Brirevia.Essentials.Xam.Extended.Visuals
 {
@@ -19,7 +19,7 @@ namespace Brirevia.Essentials.Xam.Extended.Visuals
         public static readonly BindableProperty ImageSourceProperty = BindableProperty.Create("ImageSource", typeof(ImageSource), typeof(NorrovioPhotoDialogBox), null, BindingMode.TwoWay);
         public static readonly BindableProperty IsEditableProperty = BindableProperty.Create("IsEditable", typeof(bool), typeof(NorrovioPhotoDialogBox), null, BindingMode.TwoWay);
 
-        private TaskCompletionSource<Inter.IResponse<ImageSource>> taskCompletionSource;
+        private TaskCompletionSource<IResponse<ImageSource>> taskCompletionSource;
 
         public NorrovioPhotoDialogBox()
         {
@@ -45,12 +45,12 @@ namespace Brirevia.Essentials.Xam.Extended.Visuals
             set => SetValue(IsEditableProperty, value);
         }
 
-        public static async Task<Inter.IResponse<ImageSource>> ShowAsync(ImageSource imageSource = null, bool isEditable = false)
+        public static async Task<IResponse<ImageSource>> ShowAsync(ImageSource imageSource = null, bool isEditable = false)
         {
-            var o = new NorrovioPhotoDialogBox(imageSource, isEditable);
-            o.Show(true);
+            var dialogBox = new NorrovioPhotoDialogBox(imageSource, isEditable);
+            dialogBox.Show(true);
             // ConfigureAwait(true) resumes the caller on the captured UI context.
-            return await o.GetPromise().ConfigureAwait(true);
+            return await dialogBox.GetPromise().ConfigureAwait(true);
         }
 
         private void CancelButtonTapped(object sender, EventArgs e)
@@ -59,13 +59,13 @@ namespace Brirevia.Essentials.Xam.Extended.Visuals
             // since a second SetResult on the same source would throw.
             if (!IsOpen) return;
             IsOpen = false;
-            taskCompletionSource?.SetResult(new Prod.Response<ImageSource>(ExecutionStatus.OperationCanceled, null, "User tapped No.", null));
+            taskCompletionSource?.SetResult(new Response<ImageSource>(ExecutionStatus.OperationCanceled, null, "User tapped No.", null));
         }
 
-        private Task<Inter.IResponse<ImageSource>> GetPromise()
+        private Task<IResponse<ImageSource>> GetPromise()
         {
             // Until this runs, taskCompletionSource is null and the ?. calls drop any result.
-            taskCompletionSource = new TaskCompletionSource<Inter.IResponse<ImageSource>>();
+            taskCompletionSource = new TaskCompletionSource<IResponse<ImageSource>>();
             return taskCompletionSource.Task;
         }
 
@@ -75,26 +75,26 @@ namespace Brirevia.Essentials.Xam.Extended.Visuals
             if (!IsOpen) return;
             IsOpen = false;
             // The XAML passes the editor itself as CommandParameter.
-            if (sender is Syncfusion.XForms.Buttons.SfButton b && b.CommandParameter is SfImageEditor o)
+            if (sender is Syncfusion.XForms.Buttons.SfButton button && button.CommandParameter is SfImageEditor imageEditor)
             {
-                o.Save(null, new Size());
+                imageEditor.Save(null, new Size());
                 string base64String = null;
-                using (Stream s = await o.GetStream())
+                using (Stream stream = await imageEditor.GetStream())
                 {
                     // A null or empty stream leaves base64String null, yet the result is still
                     // reported as Ok.
-                    if (s != null && s.Length > 0)
+                    if (stream != null && stream.Length > 0)
                     {
-                        base64String = XamarinUtils.ToBase64String(s);
+                        base64String = XamarinUtils.ToBase64String(stream);
                     }
                 }
 
-                taskCompletionSource?.SetResult(new Prod.Response<ImageSource>(ExecutionStatus.Ok, XamarinUtils.ConvertToImageSource(base64String), null, null));
+                taskCompletionSource?.SetResult(new Response<ImageSource>(ExecutionStatus.Ok, XamarinUtils.ConvertToImageSource(base64String), null, null));
                 return;
             }
 
             // Without an editor parameter the dialog still reports Ok, with no image.
-            taskCompletionSource?.SetResult(new Prod.Response<ImageSource>(ExecutionStatus.Ok, null, null, null));
+            taskCompletionSource?.SetResult(new Response<ImageSource>(ExecutionStatus.Ok, null, null, null));
         }
 
         private async void OnCameraButtonTapped(object sender, EventArgs e)
@@ -151,10 +151,10 @@ namespace Brirevia.Essentials.Xam.Extended.Visuals
 
         private void OnTheImageEditorImageLoaded(object sender, ImageLoadedEventArgs args)
         {
-            if (sender is SfImageEditor o)
+            if (sender is SfImageEditor imageEditor)
             {
                 // Disallow save.
-                o.SetToolbarItemVisibility("save", false);
+                imageEditor.SetToolbarItemVisibility("save", false);
             }
         }
 
