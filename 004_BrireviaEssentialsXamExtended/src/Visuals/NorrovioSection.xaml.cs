@@ -160,10 +160,8 @@ namespace Brirevia.Essentials.Xam.Extended.Visuals
             if (Controls?.Count() > 0)
             {
                 // Relies on the XAML shape: the ContentView's own Content is the SfExpander, whose
-                // Content is the NorrovioSectionLayout. The cast to ContentView reads that Content,
-                // since XAML children go to Controls through the content property. Reordering the
-                // XAML makes this cast throw.
-                var layout = (NorrovioSectionLayout) ((SfExpander) ((ContentView) this).Content).Content;
+                // Content is the NorrovioSectionLayout. Reordering the XAML makes these casts throw.
+                var layout = (NorrovioSectionLayout) ((SfExpander) Content).Content;
                 foreach (View control in Controls)
                 {
                     if (control is NorrovioSection section)
