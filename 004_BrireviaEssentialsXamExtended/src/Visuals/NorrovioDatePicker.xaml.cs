@@ -43,14 +43,14 @@ namespace Brirevia.Essentials.Xam.Extended.Visuals
         /// <param name="newvalue">The newvalue.</param>
         private static void OnDatePropertyChanged(BindableObject bindable, object oldvalue, object newvalue)
         {
-            if (bindable is NorrovioDatePicker e)
+            if (bindable is NorrovioDatePicker control)
             {
                 // A null new value takes the else branch and sets Date to default, which for
                 // DateTimeOffset? is null.
                 if (newvalue is DateTimeOffset value)
-                    e.Date = value;
+                    control.Date = value;
                 else
-                    e.Date = default;
+                    control.Date = default;
             }
         }
 
