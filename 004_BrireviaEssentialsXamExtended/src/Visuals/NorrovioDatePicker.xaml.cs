@@ -57,8 +57,8 @@ namespace Brirevia.Essentials.Xam.Extended.Visuals
         /// <summary>
         /// Called when [firing date picker ok].
         /// </summary>
-        /// <param name="obj">The object.</param>
-        private void OnFiringDatePickerOk(object obj)
+        /// <param name="parameter">The command parameter.</param>
+        private void OnFiringDatePickerOk(object parameter)
         {
             // Runs only on OK, and the bound source gets the picked date through the two-way
             // binding.

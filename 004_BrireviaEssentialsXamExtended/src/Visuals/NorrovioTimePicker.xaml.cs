@@ -44,7 +44,7 @@ namespace Brirevia.Essentials.Xam.Extended.Visuals
         }
 
 
-        private void OnTheTimePickerOk(object obj)
+        private void OnTheTimePickerOk(object parameter)
         {            
             // Keeps the date part of the current Time, or today's date when Time is null, and
             // replaces only the time of day. The DateTime sum converts to DateTimeOffset with the
