@@ -43,22 +43,22 @@ namespace Brirevia.Essentials.Xam.Extended.Visuals
         /// <param name="newvalue">The newvalue.</param>
         private static void OnDatePropertyChanged(BindableObject bindable, object oldvalue, object newvalue)
         {
-            if (bindable is NorrovioDatePicker e)
+            if (bindable is NorrovioDatePicker control)
             {
                 // A null new value takes the else branch and sets Date to default, which for
                 // DateTimeOffset? is null.
                 if (newvalue is DateTimeOffset value)
-                    e.Date = value;
+                    control.Date = value;
                 else
-                    e.Date = default;
+                    control.Date = default;
             }
         }
 
         /// <summary>
         /// Called when [firing date picker ok].
         /// </summary>
-        /// <param name="obj">The object.</param>
-        private void OnFiringDatePickerOk(object obj)
+        /// <param name="parameter">The command parameter.</param>
+        private void OnFiringDatePickerOk(object parameter)
         {
             // Runs only on OK, and the bound source gets the picked date through the two-way
             // binding.
