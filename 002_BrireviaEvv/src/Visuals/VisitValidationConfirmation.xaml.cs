@@ -112,14 +112,14 @@ namespace Brirevia.Evv.Visuals
             DateTimeOffset? scheduledEndDateTime, DateTimeOffset? actualStartDateTime,
             DateTimeOffset? actualEndDateTime, TimeSpan actualDuration)
         {
-            VisitValidationConfirmation fogCalc = new VisitValidationConfirmation(scheduledStartDateTime,
+            VisitValidationConfirmation confirmation = new VisitValidationConfirmation(scheduledStartDateTime,
                 scheduledEndDateTime, actualStartDateTime, actualEndDateTime, actualDuration);
 
             // The promise is made right after Show, before the caller awaits; a tap handled before
             // that point finds no source and completes nothing.
-            fogCalc.Show(false);
+            confirmation.Show(false);
 
-            return await fogCalc.GetPromise();
+            return await confirmation.GetPromise();
         }
 
         #region Event Handler(s)
@@ -175,7 +175,7 @@ namespace Brirevia.Evv.Visuals
             flyoutPopupStyle.CornerRadius = 0;
             flyoutPopupView.SetValue(global::Syncfusion.XForms.PopupLayout.PopupView.PopupStyleProperty,
                 flyoutPopupStyle);
-            var templateLoader = new m
+            var templateLoader = new ContentTemplateLoader
             {
                 parentValues = new object[] { flyoutContentTemplate, flyoutPopupView, this },
                 root = this
@@ -187,12 +187,12 @@ namespace Brirevia.Evv.Visuals
                 flyoutPopupView);
         }
 
-        sealed partial class m
+        sealed class ContentTemplateLoader
         {
             internal object[] parentValues;
             internal VisitValidationConfirmation root;
 
-            public m()
+            public ContentTemplateLoader()
             {
             }
         }
