@@ -209,15 +209,15 @@ namespace Brirevia.Evv.Services
                         {
                             foreach (var taskCode in appointment.TaskCodes)
                             {
-                                var seconds = 0;
+                                var taskNumber = 0;
                                 // A code such as "Task4" gives 4, so the note becomes a lorem
                                 // sentence of about 12 words. Codes without a trailing number keep
                                 // their stored note. A null Code throws and turns the whole
                                 // response into an Exception status.
-                                if (int.TryParse(taskCode.Code.Replace("Task", string.Empty), out seconds))
+                                if (int.TryParse(taskCode.Code.Replace("Task", string.Empty), out taskNumber))
                                 {
                                     // Bogus picks random words, so the notes change on every call.
-                                    taskCode.Note = faker.Lorem.Sentence(seconds * 3);
+                                    taskCode.Note = faker.Lorem.Sentence(taskNumber * 3);
                                 }
                             }
                         }
@@ -263,12 +263,12 @@ namespace Brirevia.Evv.Services
                             {
                                 foreach (var taskCode in clientTask.TaskCodes)
                                 {
-                                    var seconds = 0;
+                                    var taskNumber = 0;
                                     // Same note rule as the appointments: the number after "Task"
                                     // times 3 sets the sentence length.
-                                    if (int.TryParse(taskCode.Code.Replace("Task", string.Empty), out seconds))
+                                    if (int.TryParse(taskCode.Code.Replace("Task", string.Empty), out taskNumber))
                                     {
-                                        taskCode.Note = faker.Lorem.Sentence(seconds * 3);
+                                        taskCode.Note = faker.Lorem.Sentence(taskNumber * 3);
                                     }
                                 }
                             }
