@@ -50,7 +50,7 @@ namespace Brirevia.Evv.Bindables
         
         private void OnToggleSelected()
         {
-            SelectCommand?.Execute(this != null ? ExceptionReasonCodedEntry : null); 
+            SelectCommand?.Execute(ExceptionReasonCodedEntry);
         }
         #endregion Private Methods
     }
