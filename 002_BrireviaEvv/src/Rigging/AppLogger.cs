@@ -16,7 +16,7 @@ namespace Brirevia.Evv.Rigging
 		private readonly IGuardiantService guardiantService;
 
 		public AppLogger(IAppSettings appSettings, IGuardiantService guardiantService) :
-			base((Essentials.Xam.Extended.Interfaces.IAppSettings) appSettings)
+			base(appSettings)
 		{
 			this.guardiantService = guardiantService;
 		}
@@ -42,7 +42,7 @@ namespace Brirevia.Evv.Rigging
 
 				// Context values fill only missing or blank keys, so values the caller supplied
 				// win.
-				SafeSetValue(logParameters, "AppMode", ((Essentials.Xam.Interfaces.IAppSettings) (AppSettings as IAppSettings)).AppMode.ToString());
+				SafeSetValue(logParameters, "AppMode", (AppSettings as IAppSettings).AppMode.ToString());
 				SafeSetValue(logParameters, "AppSessionID", (AppSettings as IAppSettings).AppSessionID);
 				SafeSetValue(logParameters, "CareFabricScope",
 					(AppSettings as IAppSettings).PersistedSettings?.Scope ?? "");
