@@ -30,7 +30,7 @@ namespace Brirevia.Evv.Visuals
         /// </summary>
         public static readonly BindableProperty DateProperty =
             BindableProperty.Create(nameof(Date), typeof(DateTime), typeof(NorrovioDateTimePicker), null, BindingMode.TwoWay,
-                null, OnDatePropertyChanged, null, null, null);
+                propertyChanged: OnDatePropertyChanged);
 
         /// <summary>
         /// Time Of Day Property
