@@ -747,8 +747,6 @@ namespace Brirevia.Evv.Bindables
         /// <returns>A string.</returns>
         private string GetEhrCompletedStatusText()
         {
-            string returnString;
-
             if (this.IsCompleted)
             {
                 return "Designated as Completed in EHR: Yes";
@@ -765,13 +763,11 @@ namespace Brirevia.Evv.Bindables
 
             // Completed appointments have already returned above, so this line always reads "No".
             // A missing date leaves its label empty.
-            returnString = "Designated as Completed in EHR: " + (this.IsCompleted ? "Yes" : "No")
+            return "Designated as Completed in EHR: " + (this.IsCompleted ? "Yes" : "No")
                            + System.Environment.NewLine
                            + "Submitted at: " + submittedDate
                            + System.Environment.NewLine
                            + "Transmitted at: " + transmittedDate;
-
-            return returnString;
         }
     }
 }

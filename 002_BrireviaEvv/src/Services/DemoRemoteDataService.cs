@@ -335,7 +335,7 @@ namespace Brirevia.Evv.Services
                 {
                     var faker = new Faker();
 
-                    var returnValue = new Response<List<MobileScheduleItem>>()
+                    return new Response<List<MobileScheduleItem>>()
                     {
                         Message = appointments.Message,
                         Status = appointments.Status,
@@ -347,8 +347,6 @@ namespace Brirevia.Evv.Services
                             Title = faker.Person.FullName
                         }).ToList()
                     };
-                   
-                    return returnValue;
                 }
             }
 
