@@ -327,7 +327,7 @@ namespace Brirevia.Evv.Services
             }
         }
 
-        void OnForceLogout(object obj)
+        void OnForceLogout(object sender)
         {
             try
             {
@@ -389,7 +389,7 @@ namespace Brirevia.Evv.Services
             appLogger.Log("View" + args.PageName, args.Description, logParameters: logParameters.ToArray());
         }
 
-        async void OnRefreshAccessTokenIfExpired(object obj)
+        async void OnRefreshAccessTokenIfExpired(object sender)
         {
             if (!isRefreshAccessTokenBusy)
             {
@@ -433,7 +433,7 @@ namespace Brirevia.Evv.Services
             }
         }
 
-        void OnStartAutoLogoutTimer(object obj)
+        void OnStartAutoLogoutTimer(object sender)
         {
             // The idle clock is reset here so a stale interaction time from an earlier session
             // cannot trigger an immediate logout.
@@ -441,12 +441,12 @@ namespace Brirevia.Evv.Services
             isAutoLogoutStarted = true;
         }
 
-        void OnStopAutoLogoutTimer(object obj)
+        void OnStopAutoLogoutTimer(object sender)
         {
             isAutoLogoutStarted = false;
         }
 
-        void OnUserInteraction(object obj)
+        void OnUserInteraction(object sender)
         {
             lastUserInteractionDateTime = DateTime.Now;
         }

@@ -226,12 +226,12 @@ namespace Brirevia.Evv.Visuals
         /// <summary>
         /// Get Reason and comments for rule exceptions.
         /// </summary>
-        /// <param name="obj"></param>
-        private async void OnGetReason(object obj)
+        /// <param name="ruleCard">The rule card whose command was raised.</param>
+        private async void OnGetReason(object ruleCard)
         {
             // The sender is the sub-card that raised the shared command. It is matched by
             // reference to decide which rule's reason fields are read and written.
-            if (obj == DistanceRuleCard)
+            if (ruleCard == DistanceRuleCard)
             {
                 // Comment entry is hidden if either the app-wide configuration or this rule
                 // disables it.
@@ -246,7 +246,7 @@ namespace Brirevia.Evv.Visuals
                 visitActionDetails.DistanceExceptionReasonComments = reason.selectedReasonText;
                 DistanceRuleCard.IsReasonDocumented = reason.selectedReason != null;
             }
-            else if (obj == TimeRuleCard)
+            else if (ruleCard == TimeRuleCard)
             {
                 var hideCommentEntry = appSettings?.PersistedSettings?.CurrentEvvConfiguration
                                            ?.IsVistExceptionCommentEntryDisabled == true ||
