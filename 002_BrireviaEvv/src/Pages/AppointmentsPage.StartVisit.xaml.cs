@@ -25,9 +25,9 @@ namespace Brirevia.Evv.Pages
 			{
 				// A true result means permission is granted, and only then does the visit flow
 				// continue.
-				var isLocationDenied = await AppUtils.IsPermissionToLocationGranted();
+				var isLocationGranted = await AppUtils.IsPermissionToLocationGranted();
 
-				if (isLocationDenied)
+				if (isLocationGranted)
 				{
 					var appointment = obj as MobileAppointmentBindable;
 

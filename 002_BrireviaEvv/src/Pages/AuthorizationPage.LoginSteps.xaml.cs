@@ -391,8 +391,8 @@ namespace Brirevia.Evv.Pages
                     var evvSavedVisits = await localDataService.GetAllAsync<EvvVisit>(DataSourceType.App, "EvvVisits");
                     // Counts stored visits whose IsSubmitted is false. A failed read, or a null
                     // list, counts as zero here, so a sync can still be shown.
-                    var numberOfFailedLogins = evvSavedVisits?.WasSuccessful() == true ? evvSavedVisits.Value?.Count(w => w.IsSubmitted == false) ?? 0 : 0;
-                    return numberOfFailedLogins == 0;
+                    var numberOfUnsubmittedVisits = evvSavedVisits?.WasSuccessful() == true ? evvSavedVisits.Value?.Count(w => w.IsSubmitted == false) ?? 0 : 0;
+                    return numberOfUnsubmittedVisits == 0;
                 }
             }
             // Reached when there is no successful full sync, or when its window has passed. Both

@@ -59,9 +59,9 @@ namespace Brirevia.Evv.Pages
 							var displayDate = startDate.Value.Date.AddDays(i);
 							// Checked before this row is added, so only the first row added for a
 							// calendar date is passed as the first item for that date.
-							var isFirstItemForDate = listToDisplay.Any(a => a.DisplayDate.Date == displayDate.Date);
+							var isDateAlreadyListed = listToDisplay.Any(a => a.DisplayDate.Date == displayDate.Date);
 
-							listToDisplay.Add(new ScheduleItemBindable(displayDate, item, !isFirstItemForDate));
+							listToDisplay.Add(new ScheduleItemBindable(displayDate, item, !isDateAlreadyListed));
 						}
 					}
 				}
