@@ -108,11 +108,11 @@ namespace Brirevia.Evv.Pages
 
             try
             {
-                var response1 = await localDataService.GetCollectionCountsAsync(DataSourceType.Messages);
+                var messagesCountsResponse = await localDataService.GetCollectionCountsAsync(DataSourceType.Messages);
 
-                var response2 = await localDataService.GetCollectionCountsAsync(DataSourceType.App);
+                var appCountsResponse = await localDataService.GetCollectionCountsAsync(DataSourceType.App);
 
-                var response3 = await localDataService.GetCollectionCountsAsync(DataSourceType.System);
+                var systemCountsResponse = await localDataService.GetCollectionCountsAsync(DataSourceType.System);
 
                 // A missing sync record leaves the three last-sync fields empty, because every
                 // lookup on it is null-conditional.
@@ -149,19 +149,19 @@ namespace Brirevia.Evv.Pages
 
                 // Rows are added in the order App, Messages, System, regardless of the order of
                 // the three queries above.
-                if (response2?.Value?.Count > 0)
+                if (appCountsResponse?.Value?.Count > 0)
                 {
-                    localData.AddRange(response2.Value.Select(s => new KeyValuePair<string, string>("Caregiver :: " + s.Key, s.Value.ToString())));
+                    localData.AddRange(appCountsResponse.Value.Select(s => new KeyValuePair<string, string>("Caregiver :: " + s.Key, s.Value.ToString())));
                 }
 
-                if (response1?.Value?.Count > 0)
+                if (messagesCountsResponse?.Value?.Count > 0)
                 {
-                    localData.AddRange(response1.Value.Select(s => new KeyValuePair<string, string>("Messages :: " + s.Key, s.Value.ToString())));
+                    localData.AddRange(messagesCountsResponse.Value.Select(s => new KeyValuePair<string, string>("Messages :: " + s.Key, s.Value.ToString())));
                 }
 
-                if (response3?.Value?.Count > 0)
+                if (systemCountsResponse?.Value?.Count > 0)
                 {
-                    localData.AddRange(response3.Value.Select(s => new KeyValuePair<string, string>("System :: " + s.Key, s.Value.ToString())));
+                    localData.AddRange(systemCountsResponse.Value.Select(s => new KeyValuePair<string, string>("System :: " + s.Key, s.Value.ToString())));
                 }
 
 

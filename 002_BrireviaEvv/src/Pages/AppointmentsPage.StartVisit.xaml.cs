@@ -14,7 +14,7 @@ namespace Brirevia.Evv.Pages
 {
 	public partial class AppointmentsPage
 	{
-		private async void AppointmentListView_ItemTapped(object obj)
+		private async void AppointmentListView_ItemTapped(object item)
 		{
 			// The page stays disabled while the checks and awaits below run, so repeated taps
 			// cannot open more than one visit page. The finally block turns it back on even if an
@@ -29,7 +29,7 @@ namespace Brirevia.Evv.Pages
 
 				if (isLocationGranted)
 				{
-					var appointment = obj as MobileAppointmentBindable;
+					var appointment = item as MobileAppointmentBindable;
 
 					if (appointment != null)
 					{

@@ -260,13 +260,13 @@ namespace Brirevia.Evv.Pages
 			// read below succeeds.
 			await localDataService.DeleteAllDocumentsAsync(DataSourceType.App);
 
-			int d = appSettings.PersistedSettings.CurrentEvvConfiguration.SaveMessageHistoryInDays;
+			int messageHistoryInDays = appSettings.PersistedSettings.CurrentEvvConfiguration.SaveMessageHistoryInDays;
 
 			// A zero or negative history period falls back to 30 days, so submitted messages are
 			// always kept a while.
-			if (d <= 0)
+			if (messageHistoryInDays <= 0)
 			{
-				d = 30;
+				messageHistoryInDays = 30;
 			}
 
 			var submittedMessagesResponse = await localDataService.GetAllAsync<CareFabricMessage>(DataSourceType.Messages, "Messages.Submitted");
@@ -277,7 +277,7 @@ namespace Brirevia.Evv.Pages
 				{
 					// With 30 days, a message created on the 1st is removed from the 31st at the
 					// same time of day; its details entry is deleted under the same ID.
-					foreach (var submittedMessageID in submittedMessagesResponse.Value.Where(w => w.CreatedDateTime.AddDays(d) <= DateTimeOffset.Now).Select(s => s.MessageID))
+					foreach (var submittedMessageID in submittedMessagesResponse.Value.Where(w => w.CreatedDateTime.AddDays(messageHistoryInDays) <= DateTimeOffset.Now).Select(s => s.MessageID))
 					{
 						await localDataService.DeleteAsync(DataSourceType.Messages, "Messages.Submitted", submittedMessageID.ToString());
 						await localDataService.DeleteAsync(DataSourceType.Messages, "Messages.Details", submittedMessageID.ToString());
