@@ -1,6 +1,5 @@
 #region Namespaces
 using System;
-using System.Collections.Generic;
 using Brirevia.Essentials.Enumerations;
 using Brirevia.Essentials.Interfaces;
 using Brirevia.Essentials.Rigging;
@@ -64,13 +63,13 @@ namespace Brirevia.Evv.Pages
 			{
 				// A failed store launch is only logged. The page stays open and the user can tap
 				// again.
-				appLogger.Log(ex, (string) null, (List<object>) null, (LogTarget) 7, (LogTarget) 7,
+				appLogger.Log(ex, null, null, LogTarget.All, LogTarget.All,
 					new LogParameter("ExceptionCategory", "Xamarin",
-						(LogTarget) 7),
+						LogTarget.All),
 					new LogParameter("LogEventName", "GotoAppStore",
-						(LogTarget) 7),
+						LogTarget.All),
 					new LogParameter("Method", "AppOutOfDatePage.GotoStoreButtonTapped",
-						(LogTarget) 7));
+						LogTarget.All));
 			}
 
 		}

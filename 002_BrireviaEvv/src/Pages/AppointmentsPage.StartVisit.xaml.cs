@@ -40,7 +40,7 @@ namespace Brirevia.Evv.Pages
 						{
 							await NorrovioMessageBox.ShowAsync("Warning", "Actual date cannot be a date greater than the scheduled start date.", "Ok");
 						}
-						else if (((TimeSpan)(appointment.StartDate - DateTime.Now)).TotalHours > appSettings.PersistedSettings.CurrentEvvConfiguration?.AllowStartOfFutureAppointmentsInHours)
+						else if ((appointment.StartDate - DateTime.Now).TotalHours > appSettings.PersistedSettings.CurrentEvvConfiguration?.AllowStartOfFutureAppointmentsInHours)
 						{
 							// The previous condition uses the appointment's time of day. If the
 							// limit is 2, a start 3 hours from now (3 > 2) is refused, while a

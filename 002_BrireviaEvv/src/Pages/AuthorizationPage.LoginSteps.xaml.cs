@@ -276,9 +276,7 @@ namespace Brirevia.Evv.Pages
         {
             var recordPinPromise = new TaskCompletionSource<IResponse>();
 
-            var recordPinPopup = new SfPopupLayout
-            {
-            };
+            var recordPinPopup = new SfPopupLayout();
             // Zero border and zero corner radius make the PIN view fill a plain, square popup.
             recordPinPopup.PopupView.PopupStyle.BorderThickness = 0;
             recordPinPopup.PopupView.PopupStyle.CornerRadius = 0;
@@ -382,7 +380,7 @@ namespace Brirevia.Evv.Pages
             {
                 // Falls back to 48 hours when no configuration is stored yet, the same default
                 // that LoginPostTask writes when it fills in a configuration.
-                var requireSyncInHours = this.appSettings.PersistedSettings?.CurrentEvvConfiguration?.RequireSyncInHours ?? 48;
+                var requireSyncInHours = appSettings.PersistedSettings?.CurrentEvvConfiguration?.RequireSyncInHours ?? 48;
                 var syncRequiredAfter = synchronizationDetails.Value.RunDate.AddHours(requireSyncInHours);
                 // The last full sync is still inside its window. Example: a sync run at 08:00 with
                 // RequireSyncInHours 48 stays current until 08:00 two days later.

@@ -55,7 +55,7 @@ namespace Brirevia.Evv.Pages
 		{
 			// Reports seconds since construction, e.g. opened 90 s before tapping back gives 90.
 			Xamarin.Forms.MessagingCenter.Send<object, PageViewedEventArgs>(this, "XamarinPageViewed", 
-				new PageViewedEventArgs(this.GetType().Name, "Successful", (DateTimeOffset.Now - (DateTimeOffset)startTime).TotalSeconds));
+				new PageViewedEventArgs(this.GetType().Name, "Successful", (DateTimeOffset.Now - startTime).TotalSeconds));
 			await this.Navigation.PopAsync(true);
 		}
 	}

@@ -207,13 +207,12 @@ namespace Brirevia.Evv.Pages
 
                     Navigation.RemovePage(this);
 
-                    // startTime is a field not shown here, cast to DateTimeOffset. The elapsed
-                    // time covers the whole page visit up to this point.
+                    // The elapsed time covers the whole page visit up to this point.
                     MessagingCenter.Send<object, PageViewedEventArgs>(this,
                         "XamarinPageViewed",
                         new PageViewedEventArgs(GetType().Name,
                             nameof(ExecutionStatus.Successful),
-                            (DateTimeOffset.Now - (DateTimeOffset)startTime).TotalSeconds,
+                            (DateTimeOffset.Now - startTime).TotalSeconds,
                             null));
                 }
             }
@@ -285,7 +284,7 @@ namespace Brirevia.Evv.Pages
                         "Ok", null, null, null, true, true, true);
                 }
 
-                this.IsEnabled = true;
+                IsEnabled = true;
             }
         }
 
@@ -487,7 +486,7 @@ namespace Brirevia.Evv.Pages
         {
             // Image refresh can be chosen only while data sync is checked. A null (indeterminate)
             // state disables it.
-            RefreshImagesCheckBox.IsEnabled = e.IsChecked != null && e.IsChecked == true;
+            RefreshImagesCheckBox.IsEnabled = e.IsChecked == true;
         }
     }
 }

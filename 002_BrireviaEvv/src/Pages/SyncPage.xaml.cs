@@ -187,7 +187,7 @@ namespace Brirevia.Evv.Pages
 				// Only looked for when unsubmitted visits exist; picks the first saved visit whose
 				// "WorkFlowStep" attribute is "Validate", and a non-null result makes Continue go
 				// to validation instead of syncing.
-				inValidationVisit = savedVisitCount <= 0 ? null : (evvSavedVisitsResponse)?.Value?.FirstOrDefault(w => w.ExtendedAttributes?.FirstOrDefault(a => a.ID == "WorkFlowStep")?.Value == "Validate");
+				inValidationVisit = savedVisitCount <= 0 ? null : evvSavedVisitsResponse?.Value?.FirstOrDefault(w => w.ExtendedAttributes?.FirstOrDefault(a => a.ID == "WorkFlowStep")?.Value == "Validate");
 
 				if (savedVisitCount > 0)
 				{

@@ -7,7 +7,6 @@ using Plugin.Fingerprint;
 using SimpleInjector;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static Syncfusion.SfDataGrid.XForms.SfDataGrid;
 using FormsControls.Base;
 
 namespace Brirevia.Evv.Pages
