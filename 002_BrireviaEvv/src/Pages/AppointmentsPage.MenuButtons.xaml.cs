@@ -22,7 +22,7 @@ namespace Brirevia.Evv.Pages
         /// Starts a sync only when the device is online and no visit is stored locally; otherwise
         /// it warns and leaves the user on this page.
         /// </summary>
-        private async void NavigationDrawerMenuButton_Clicked(object sender, EventArgs e)
+        private async void RefreshScheduleButtonTapped(object sender, EventArgs e)
         {
 
             {

@@ -14,7 +14,7 @@ namespace Brirevia.Evv.Pages
 {
 	public partial class AppointmentsPage
 	{
-		private async void AppointmentListView_ItemTapped(object item)
+		private async void StartOrResumeVisit(object item)
 		{
 			// The page stays disabled while the checks and awaits below run, so repeated taps
 			// cannot open more than one visit page. The finally block turns it back on even if an

@@ -52,7 +52,7 @@ namespace Brirevia.Evv.Pages
             appSettings = AppInfrastructure.Container.GetInstance<IAppSettings>();
             localDataService = AppInfrastructure.Container.GetInstance<ILocalDataService>();
 
-            clockInCommand = new Xamarin.Forms.Command(AppointmentListView_ItemTapped);
+            clockInCommand = new Xamarin.Forms.Command(StartOrResumeVisit);
 
             InitializeComponent();
 
@@ -229,7 +229,7 @@ namespace Brirevia.Evv.Pages
                     {
                         // This reuses the same path as the Start button of a visit, which resumes the
                         // visit that is past its end date.
-                        AppointmentListView_ItemTapped(appointmentBindable);
+                        StartOrResumeVisit(appointmentBindable);
                     }
                 }
             }
