@@ -494,7 +494,7 @@ namespace Brirevia.Evv.Pages
                             }
                             else
                             {
-                                this.ErrorMessageLabel.Text = loginPostResponse != null ? loginPostResponse.Message : null;
+                                this.ErrorMessageLabel.Text = loginPostResponse?.Message;
                             }
                         }
                         else
