@@ -14,7 +14,7 @@ namespace Brirevia.Evv.Pages
 {
 	public partial class AppointmentsPage
 	{
-		private async void AppointmentListView_ItemTapped(object obj)
+		private async void StartOrResumeVisit(object item)
 		{
 			// The page stays disabled while the checks and awaits below run, so repeated taps
 			// cannot open more than one visit page. The finally block turns it back on even if an
@@ -25,11 +25,11 @@ namespace Brirevia.Evv.Pages
 			{
 				// A true result means permission is granted, and only then does the visit flow
 				// continue.
-				var isLocationDenied = await AppUtils.IsPermissionToLocationGranted();
+				var isLocationGranted = await AppUtils.IsPermissionToLocationGranted();
 
-				if (isLocationDenied)
+				if (isLocationGranted)
 				{
-					var appointment = obj as MobileAppointmentBindable;
+					var appointment = item as MobileAppointmentBindable;
 
 					if (appointment != null)
 					{
@@ -40,7 +40,7 @@ namespace Brirevia.Evv.Pages
 						{
 							await NorrovioMessageBox.ShowAsync("Warning", "Actual date cannot be a date greater than the scheduled start date.", "Ok");
 						}
-						else if (((TimeSpan)(appointment.StartDate - DateTime.Now)).TotalHours > appSettings.PersistedSettings.CurrentEvvConfiguration?.AllowStartOfFutureAppointmentsInHours)
+						else if ((appointment.StartDate - DateTime.Now).TotalHours > appSettings.PersistedSettings.CurrentEvvConfiguration?.AllowStartOfFutureAppointmentsInHours)
 						{
 							// The previous condition uses the appointment's time of day. If the
 							// limit is 2, a start 3 hours from now (3 > 2) is refused, while a
