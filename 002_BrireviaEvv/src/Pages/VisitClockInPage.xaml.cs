@@ -198,7 +198,7 @@ namespace Brirevia.Evv.Pages
                                 {
                                     var position = new Position(
                                         mobileAppointmentBindable.AtAddress.Latitude.Value,
-                                        (double) mobileAppointmentBindable.AtAddress.Longitude.Value);
+                                        mobileAppointmentBindable.AtAddress.Longitude.Value);
 
                                     theLocationMap?.Pins.Add(new Pin
                                     {

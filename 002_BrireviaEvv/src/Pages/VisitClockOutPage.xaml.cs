@@ -176,7 +176,7 @@ namespace Brirevia.Evv.Pages
 							{
 								if (mobileAppointmentBindable.AtAddress.Longitude.HasValue)
 								{
-									var position = new Position(mobileAppointmentBindable.AtAddress.Latitude.Value, (double)mobileAppointmentBindable.AtAddress.Longitude.Value);
+									var position = new Position(mobileAppointmentBindable.AtAddress.Latitude.Value, mobileAppointmentBindable.AtAddress.Longitude.Value);
 									theLocationMap?.Pins.Clear();
 									theLocationMap?.Pins.Add(new Pin {Label = "Client", Position = position});
 									theLocationMap?.MoveToRegion(new MapSpan(position, 0.01, 0.01));

@@ -14,7 +14,7 @@ namespace Brirevia.Evv.Pages
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class VisitTaskExceptionReasonPage : AnimationPage
     {
-		public Essentials.CareFabric.Cdm.Entities.CodedEntry ActionCode => ActionCodesComboBox.SelectedItem as Essentials.CareFabric.Cdm.Entities.CodedEntry;
+		public CodedEntry ActionCode => ActionCodesComboBox.SelectedItem as CodedEntry;
 
 		public static readonly BindableProperty CommentsProperty = BindableProperty.Create(nameof(Comments), typeof(string), typeof(VisitTaskExceptionReasonPage), null, BindingMode.TwoWay);
 
@@ -26,7 +26,7 @@ namespace Brirevia.Evv.Pages
 		public ValidationCodedEntry ReasonCode => ReasonCodesComboBox.SelectedItem as ValidationCodedEntry;
 
 		private readonly bool isCommentsDisabled;
-		private readonly Essentials.CareFabric.Cdm.Entities.CodedEntry originalActionCode;
+		private readonly CodedEntry originalActionCode;
 		private readonly string originalComments;
 		private readonly ValidationCodedEntry originalReasonCode;
 		private readonly DateTime startTime;
@@ -123,7 +123,7 @@ namespace Brirevia.Evv.Pages
             // not blocked by that, so a press after Save or Cancel finds the source completed
             // and leaves it as it is.
             IsEnabled = false;
-			MessagingCenter.Send<object, PageViewedEventArgs>(this, "XamarinPageViewed", new PageViewedEventArgs(GetType().Name, "Successful", DateTimeOffset.Now.Subtract(startTime).TotalSeconds, (List<LogParameter>)null));
+			MessagingCenter.Send<object, PageViewedEventArgs>(this, "XamarinPageViewed", new PageViewedEventArgs(GetType().Name, "Successful", DateTimeOffset.Now.Subtract(startTime).TotalSeconds, null));
 			// Cancel hands back the values received at construction, so the caller sees no change.
 			taskCompletionSource?.TrySetResult((originalReasonCode, originalActionCode, originalComments));
 		}
@@ -153,7 +153,7 @@ namespace Brirevia.Evv.Pages
 		private void SaveButtonTapped(object sender, EventArgs e)
 		{
             IsEnabled = false;
-            MessagingCenter.Send<object, PageViewedEventArgs>(this, "XamarinPageViewed", new PageViewedEventArgs(GetType().Name, "Successful", DateTimeOffset.Now.Subtract(startTime).TotalSeconds, (List<LogParameter>)null));
+            MessagingCenter.Send<object, PageViewedEventArgs>(this, "XamarinPageViewed", new PageViewedEventArgs(GetType().Name, "Successful", DateTimeOffset.Now.Subtract(startTime).TotalSeconds, null));
             taskCompletionSource?.SetResult((ReasonCode, ActionCode, Comments));
 		}
 

@@ -1,5 +1,6 @@
 #region
 
+using Brirevia.Essentials.Xam.Events;
 using Brirevia.Evv.Bindables;
 using System;
 using Xamarin.Forms;
@@ -32,7 +33,7 @@ namespace Brirevia.Evv.Pages
             InitializeComponent();
             // Either link may be missing; the label is then given null and shows no text.
             NoteLabel.Text = evvTaskBindable.EvvVisitTask?.TaskCode?.Note;
-            startTime = System.DateTime.Now;
+            startTime = DateTime.Now;
 
         }
 
@@ -47,11 +48,11 @@ namespace Brirevia.Evv.Pages
             // reported and popped only once.
             IsEnabled = false;
             // Elapsed seconds count from construction, not from the page appearing.
-            MessagingCenter.Send<object, Essentials.Xam.Events.PageViewedEventArgs>(this,
+            MessagingCenter.Send<object, PageViewedEventArgs>(this,
                 "XamarinPageViewed",
-                new Essentials.Xam.Events.PageViewedEventArgs(GetType().Name,
+                new PageViewedEventArgs(GetType().Name,
                 "Successful",
-               (System.DateTimeOffset.Now - startTime).TotalSeconds,
+               (DateTimeOffset.Now - startTime).TotalSeconds,
                null));
             await Navigation.PopAsync(true);
             // Re-enabled in case the page is shown again.

@@ -208,7 +208,7 @@ namespace Brirevia.Evv.Pages
                 await this.Navigation.PopToRootAsync(true);
 
                 // Seconds on this page, measured from the time the screen was set up.
-                MessagingCenter.Send<object, PageViewedEventArgs>(this, "XamarinPageViewed", new PageViewedEventArgs(this.GetType().Name, "Successful", ((DateTimeOffset)DateTime.Now - (DateTimeOffset)this.startTime).TotalSeconds, null));
+                MessagingCenter.Send<object, PageViewedEventArgs>(this, "XamarinPageViewed", new PageViewedEventArgs(this.GetType().Name, "Successful", (DateTimeOffset.Now - this.startTime).TotalSeconds, null));
             }
 
             this.IsEnabled = true;
