@@ -156,18 +156,18 @@ namespace Brirevia.Evv.Pages
                                         var address  = mobileAppointmentBindable.AtAddress.Street1 + ", " +
                                                        mobileAppointmentBindable.AtAddress.CityStateZip;
                                         var positions = await geocoder.GetPositionsForAddressAsync(address);
-                                        var theList   = positions?.ToList();
+                                        var positionList = positions?.ToList();
 
-                                        if (theList?.Count > 0)
+                                        if (positionList?.Count > 0)
                                         {
                                             // Coordinates are written to the underlying
                                             // appointment and narrowed to float, then upserted
                                             // under its appointment ID so the lookup is kept
                                             // locally.
                                             mobileAppointmentBindable.MobileAppointment.AtAddress.Latitude =
-                                                (float) theList[0].Latitude;
+                                                (float) positionList[0].Latitude;
                                             mobileAppointmentBindable.MobileAppointment.AtAddress.Longitude =
-                                                (float) theList[0].Longitude;
+                                                (float) positionList[0].Longitude;
 
                                             _ = await localDataService.UpsertAsync(DataSourceType.App,
                                                     "MobileAppointments",
@@ -318,7 +318,7 @@ namespace Brirevia.Evv.Pages
 
                     // Previously submitted visit details are loaded here to check the new start
                     // time against their recorded spans.
-                    var response2 = await localDataService.GetAllAsync<VisitSubmissionDetails>(DataSourceType.Messages,
+                    var submissionDetailsResponse = await localDataService.GetAllAsync<VisitSubmissionDetails>(DataSourceType.Messages,
                                         "Messages.Details");
 
                     if (appSettings?.PersistedSettings?.CurrentEvvConfiguration?.IsOverlappingClockInTimesEnforced ==
@@ -326,7 +326,7 @@ namespace Brirevia.Evv.Pages
                     {
                         // Rejects a start time falling inside an already submitted session, so two
                         // visits cannot overlap.
-                        if (response2.Value.CheckIfDateIsWithin(response.Value.DateTime))
+                        if (submissionDetailsResponse.Value.CheckIfDateIsWithin(response.Value.DateTime))
                         {
                             //Enforcement for overlapping and start date is within overlap
                             _ = await NorrovioMessageBox.ShowAsync("Warning",

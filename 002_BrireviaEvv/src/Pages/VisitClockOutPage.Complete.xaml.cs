@@ -57,21 +57,21 @@ namespace Brirevia.Evv.Pages
                 DateTime actualEnd = evvVisit.ClockOutDetails.UserDocumentedDate.ToDateTimeFromSdkString().Value;
                 // True whenever the end day is later than the scheduled end day. An earlier day is
                 // not caught by this check.
-                var enforeMatchDayFailed = actualEnd.Date > mobileAppointmentBindable.EndDate.Date;
+                var enforceMatchDayFailed = actualEnd.Date > mobileAppointmentBindable.EndDate.Date;
 
                 // Only the single day after the scheduled end day can count as a round-over. Two
                 // days later always fails the grace test.
                 var isActualEndDateWithinRoundOutOfDates = actualEnd.Date == mobileAppointmentBindable.EndDate.Date.AddDays(1);
 
                 // Minutes since midnight of the actual end day. Example: 00:20 gives 20.
-                var isACtualEndTimeWithinGrade = (actualEnd - actualEnd.Date).TotalMinutes <= gracePeriodInMinutes;
+                var isActualEndTimeWithinGrace = (actualEnd - actualEnd.Date).TotalMinutes <= gracePeriodInMinutes;
 
                 // Clock-out on a later day than the scheduled end is rejected only when the rule
                 // is enforced. Even then it passes if the scheduled end is flagged as within the
                 // grace period, the day is exactly one after the scheduled end, and the time past
                 // midnight is within grace. Example: scheduled end on the 3rd at 23:50 with 30
                 // minutes grace allows a clock-out on the 4th up to 00:30.
-                var isClockoutOutsideGraceWindow = enforceClockOutDayMustMatchScheduledEndDay && enforeMatchDayFailed && (!isScheduledEndTimeInGracePeriod || !isActualEndDateWithinRoundOutOfDates || !isACtualEndTimeWithinGrade);
+                var isClockoutOutsideGraceWindow = enforceClockOutDayMustMatchScheduledEndDay && enforceMatchDayFailed && (!isScheduledEndTimeInGracePeriod || !isActualEndDateWithinRoundOutOfDates || !isActualEndTimeWithinGrace);
 
                 if (isClockoutOutsideGraceWindow)
                 {

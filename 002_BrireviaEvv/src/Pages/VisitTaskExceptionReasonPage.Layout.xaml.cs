@@ -192,10 +192,10 @@ namespace Brirevia.Evv.Pages
 
                 ItemTemplate = new DataTemplate(() => 
                 {
-                    var label2 = new Label() { TextColor = Color.Black,HorizontalOptions = LayoutOptions.CenterAndExpand };
-                    label2.SetBinding(Label.TextProperty, new Binding("DisplayName"));
+                    var actionLabel = new Label() { TextColor = Color.Black,HorizontalOptions = LayoutOptions.CenterAndExpand };
+                    actionLabel.SetBinding(Label.TextProperty, new Binding("DisplayName"));
 
-                    return label2;
+                    return actionLabel;
                 })
                 
             };

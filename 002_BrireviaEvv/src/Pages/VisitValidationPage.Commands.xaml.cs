@@ -78,9 +78,9 @@ namespace Brirevia.Evv.Pages
             PatientSignatureCard_ReasonTapped(PatientSignatureCard, EventArgs.Empty);
         }
 
-        private void OnGetTaskReason(object obj)
+        private void OnGetTaskReason(object ruleCard)
         {
-            ValidationCriteriaRuleCard_ReasonTapped(obj, EventArgs.Empty);
+            ValidationCriteriaRuleCard_ReasonTapped(ruleCard, EventArgs.Empty);
         }
 
         private async Task SaveVisit()
