@@ -61,7 +61,7 @@ namespace Brirevia.Evv.Pages
 
                 // Only the single day after the scheduled end day can count as a round-over. Two
                 // days later always fails the grace test.
-                var isActualEndDateWithinRoundOutOfDates = actualEnd.Date == mobileAppointmentBindable.EndDate.Date.AddDays(1);
+                var isActualEndDateNextDay = actualEnd.Date == mobileAppointmentBindable.EndDate.Date.AddDays(1);
 
                 // Minutes since midnight of the actual end day. Example: 00:20 gives 20.
                 var isActualEndTimeWithinGrace = (actualEnd - actualEnd.Date).TotalMinutes <= gracePeriodInMinutes;
@@ -71,7 +71,7 @@ namespace Brirevia.Evv.Pages
                 // grace period, the day is exactly one after the scheduled end, and the time past
                 // midnight is within grace. Example: scheduled end on the 3rd at 23:50 with 30
                 // minutes grace allows a clock-out on the 4th up to 00:30.
-                var isClockoutOutsideGraceWindow = enforceClockOutDayMustMatchScheduledEndDay && enforceMatchDayFailed && (!isScheduledEndTimeInGracePeriod || !isActualEndDateWithinRoundOutOfDates || !isActualEndTimeWithinGrace);
+                var isClockoutOutsideGraceWindow = enforceClockOutDayMustMatchScheduledEndDay && enforceMatchDayFailed && (!isScheduledEndTimeInGracePeriod || !isActualEndDateNextDay || !isActualEndTimeWithinGrace);
 
                 if (isClockoutOutsideGraceWindow)
                 {
