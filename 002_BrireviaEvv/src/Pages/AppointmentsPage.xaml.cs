@@ -191,7 +191,7 @@ namespace Brirevia.Evv.Pages
             TodayButton.IsVisible = (DateTime.Today != currentDay);
         }
 
-        private void OnDisplayClockOutVisual(object arg1)
+        private void OnDisplayClockOutVisual(object sender)
         {
             // Messages can arrive off the UI thread, so the banner update and the pulse animation
             // are marshalled to the main thread.
@@ -239,7 +239,7 @@ namespace Brirevia.Evv.Pages
             }
         }
 
-        private async void OnQueuedMessagesTransmitted(object obj)
+        private async void OnQueuedMessagesTransmitted(object sender)
         {
             await RefreshAppointmentListAsync();
         }

@@ -17,7 +17,7 @@ namespace Brirevia.Evv.Pages
         /// Can be invoked from a non-UI thread, so view changes are marshalled onto the main
         /// thread.
         /// </summary>
-        private void OnDisplayClockOutVisual(object arg1)
+        private void OnDisplayClockOutVisual(object sender)
         {
             Device.BeginInvokeOnMainThread(async () =>
             {

@@ -158,7 +158,7 @@ namespace Brirevia.Evv.Pages
 			this.SetSelectedTabItem(0);
 		}
 
-		private void OnDisplayClockOutVisual(object arg1)
+		private void OnDisplayClockOutVisual(object sender)
 		{
 			// The banner change and animation must run on the UI thread because the message can
 			// arrive from any thread. The pulse grows and shrinks twice, then settles at normal
