@@ -199,10 +199,8 @@ namespace Brirevia.Evv
                 // The save is awaited, so it has finished before the databases are closed.
                 await appSettings.SavePersistedSettingsAsync();
 
-                Task.Delay(10).Wait();
-
                 // The databases close in the order App, Messages, System. CloseAllDatabases is
-                // async void, so OnSleep returns after the first await, and the remaining closes
+                // async void, so OnSleep goes on after its first await, and the remaining closes
                 // finish later.
                 this.CloseAllDatabases(appLogger);
             }
