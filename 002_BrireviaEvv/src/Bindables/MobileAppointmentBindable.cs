@@ -764,10 +764,10 @@ namespace Brirevia.Evv.Bindables
             // Completed appointments have already returned above, so this line always reads "No".
             // A missing date leaves its label empty.
             return "Designated as Completed in EHR: " + (this.IsCompleted ? "Yes" : "No")
-                           + System.Environment.NewLine
-                           + "Submitted at: " + submittedDate
-                           + System.Environment.NewLine
-                           + "Transmitted at: " + transmittedDate;
+                   + System.Environment.NewLine
+                   + "Submitted at: " + submittedDate
+                   + System.Environment.NewLine
+                   + "Transmitted at: " + transmittedDate;
         }
     }
 }
